@@ -15,10 +15,10 @@ public class MainVars : MonoBehaviour
 	public static bool Initialized;
 
 	[NonSerialized]
-	public static float sceneX;
+	public static int sceneX;
 
 	[NonSerialized]
-	public static float sceneY;
+	public static int sceneY;
 
 	[NonSerialized]
 	public static int startX;
@@ -474,7 +474,7 @@ public class MainVars : MonoBehaviour
 		}
 		else
 		{
-			Rewards.setWeekReward(processWeekReward: true);
+			Rewards.setWeekReward(tReset: true);
 			flag = true;
 		}
 		for (int i = 0; i < 100; i++)

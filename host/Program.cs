@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandardAssets.CrossPlatformInput;
+
+/// <summary>
+/// The start: does the engine's part. It registers the prefabs and levels, loads the main menu, runs
+/// the frame loop and reads typed commands (shared/SCENES.md) from standard input.
+/// </summary>
+public static class Host
+{
+    public static void Main()
+    {
+        Start(Environment.CurrentDirectory);
+        string line;
+        while ((line = Console.ReadLine()) != null && Command(line)) { }
+        Application.Quit();
+    }
+
+    // The save files go to the given folder; the menu gets two seconds to fade in.
+    public static void Start(string folder)
+    {
+        PlayerPrefs.path = Path.Combine(folder, "playerprefs.json");
+        Prefabs.Register();
+        SceneManager.builder = Scenes.Build;
+        SceneManager.Load("MainMenu");
+        Wait(2f);
+    }
+
+    public static void Wait(float seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds * 30); i++) Scene.Frame();
+    }
+
+    /// <summary>
+    /// Runs one typed command; false when the command is quit.
+    /// </summary>
+    public static bool Command(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        string arg = words.Length > 1 ? words[1] : null;
+        switch (words[0])
+        {
+            case "quit": return false;
+            case "show": Show(); break;
+            case "wait" when float.TryParse(arg, out float seconds): Wait(seconds); break;
+            case "level" when int.TryParse(arg, out int level): PressLevel(level); break;
+            case "buy" when arg != null: Buy(arg, words.Length > 2 ? int.Parse(words[2]) : 0); break;
+            case "left": case "right": case "up": case "down": Arrow(words[0], arg == null ? 1 : int.Parse(arg)); break;
+            default:
+                if (words[0].Contains('.')) Click(words[0], arg);
+                else Console.WriteLine("unknown command: " + line);
+                break;
+        }
+        return true;
+    }
+
+    // A button's onClick: the public handler on the named scene object, if its key is enabled.
+    static void Click(string target, string arg)
+    {
+        string[] parts = target.Split('.');
+        GameObject go = Scene.Find(parts[0]);
+        MethodInfo handler = null;
+        Component script = go?.GetComponents<Component>().FirstOrDefault(c => (handler = c.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance)) != null);
+        if (script == null) { Console.WriteLine("no such button: " + target); return; }
+        if (Scenes.keys.TryGetValue(target, out Button key) && (!key.interactable || !key.gameObject.activeSelf)) { Console.WriteLine("key not enabled: " + target); return; }
+        object[] args = handler.GetParameters().Length == 0 ? new object[0]
+            : new object[] { bool.TryParse(arg, out bool flag) ? flag : (object)int.Parse(arg ?? "0") };
+        handler.Invoke(script, args);
+    }
+
+    static void PressLevel(int level)
+    {
+        LevelButton button = Scene.roots.SelectMany(Builder.InTree<LevelButton>)
+            .FirstOrDefault(b => b.transform.Find("Text").GetComponent<Text>().text == level.ToString());
+        if (button == null) Console.WriteLine("no level button " + level + " on the screen");
+        else if (!button.GetComponent<Button>().interactable) Console.WriteLine("level " + level + " is locked");
+        else button.buttonSelect();
+    }
+
+    // Presses the purchase button on a window; the window's purchaseStart runs first, as its button does.
+    static void Buy(string window, int index)
+    {
+        GameObject go = Scene.Find(window);
+        IAPButton button = go == null ? null : Builder.InTree<IAPButton>(go).ElementAtOrDefault(index);
+        if (button == null) { Console.WriteLine("no purchase button on " + window); return; }
+        foreach (Component c in go.GetComponents<Component>()) c.GetType().GetMethod("purchaseStart")?.Invoke(c, null);
+        button.Purchase();
+    }
+
+    // Holds an arrow until the player has moved that many cells (or 1.5 s a cell), then lets go.
+    static void Arrow(string direction, int cells)
+    {
+        string axis = direction == "left" || direction == "right" ? "Horizontal" : "Vertical";
+        CrossPlatformInputManager.SetAxis(axis, direction == "left" || direction == "down" ? -1f : 1f);
+        int moved = 0, x = MainVars.playerX, y = MainVars.playerY;
+        for (int frame = 0; frame < cells * 45 && moved < cells; frame++)
+        {
+            Scene.Frame();
+            if (x != MainVars.playerX || y != MainVars.playerY) { moved++; x = MainVars.playerX; y = MainVars.playerY; }
+        }
+        CrossPlatformInputManager.SetAxis(axis, 0f);
+        Wait(0.5f);
+    }
+
+    static void Show()
+    {
+        Console.WriteLine("scene: " + Scene.current);
+        var labels = Scene.Find(Scene.current == "MainMenu" ? "menu" : "scene")?.GetComponents<Component>()
+            .Select(c => c.GetType().GetField("languageText")?.GetValue(c)).OfType<Text[]>().FirstOrDefault();
+        if (labels != null) Console.WriteLine("labels: " + string.Join(" | ", labels.Select(t => t.text)));
+        foreach (GameObject go in Scene.roots.SelectMany(r => Builder.Tree(r.transform)).Select(t => t.gameObject))
+            foreach (Component window in go.GetComponents<Component>().Where(IsOpen))
+                Console.WriteLine("window " + go.name + ": " + string.Join(" | ", Builder.InTree<Text>(go)
+                    .Where(t => t.transform.parent.GetComponent<LevelButton>() == null).Select(t => t.text).Where(t => t != "")));
+        var levels = Scene.roots.SelectMany(Builder.InTree<LevelButton>).Where(b => b.GetComponent<Button>().interactable);
+        if (levels.Any()) Console.WriteLine("levels enabled: " + string.Join(" ", levels.Select(b => b.transform.Find("Text").GetComponent<Text>().text)));
+        Console.WriteLine("keys enabled: " + string.Join(" ", Scenes.keys.Where(k => k.Value.interactable && k.Value.gameObject.activeSelf
+            && Scene.Find(k.Key.Split('.')[0]).GetComponents<Component>().All(c => c.GetType().GetField("windowAnim") == null || IsOpen(c))).Select(k => k.Key)));
+        HeaderData header = Scene.roots.SelectMany(Builder.InTree<HeaderData>).FirstOrDefault();
+        if (header == null || MainVars.sceneBuffer.Count == 0) return;
+        string Value(BorderText text) => text.textList[0].text;
+        Console.WriteLine("level " + Value(header.levelText) + "  health " + Value(header.healthText) + "  donuts " + Value(header.donutText)
+            + "  stars " + Value(header.starsText) + "  lives " + Value(header.livesText) + "  time " + Value(header.timeText));
+        for (int y = 0; y < MainVars.sceneY; y++)
+            Console.WriteLine(new string(Enumerable.Range(0, MainVars.sceneX).Select(x => Cell(MainVars.sceneBuffer[y * MainVars.sceneX + x])).ToArray()));
+        Console.WriteLine("legend: # wall, . jelly, @ player, D door (O open), a-d balls, ^ v spikes, o donut, * star, P power-up, T transformer, X poison, C time-up, F board-fill, f fire, E enemy, S and L bonus");
+    }
+
+    static char Cell(sceneItem cell)
+    {
+        objectControl item = cell.objectIndex >= 0 ? MainVars.objectBuffer[cell.objectIndex].objectControl : null;
+        if (item != null) return item.objectFunction == 0 ? (char)('a' + item.objectParameter) : Levels.Objects[item.objectFunction];
+        return cell.objectType == 4 && MainVars.doorStatus ? 'O' : " .#@DE"[cell.objectType];
+    }
+
+    // A window is open when its animator's last Open or Close trigger was Open.
+    static bool IsOpen(Component window)
+    {
+        var anim = window.GetType().GetField("windowAnim")?.GetValue(window) as Animator;
+        return anim != null && anim.triggers.LastOrDefault(t => t == "Open" || t == "Close") == "Open";
+    }
+}

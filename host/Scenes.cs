@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using static Builder;
+
+/// <summary>
+/// The two scenes, built in code when the engine stand-in loads them, with the objects and fields
+/// that the scripts look up or read, and the purchase buttons wired as the editor would.
+/// </summary>
+public static class Scenes
+{
+    // Buttons that a typed "OBJECT.METHOD" presses, so a disabled one refuses the click.
+    public static readonly Dictionary<string, Button> keys = new Dictionary<string, Button>();
+
+    static readonly Dictionary<string, int> sizes = new Dictionary<string, int>
+    {
+        ["keyList"] = 5, ["purchaseText"] = 2, ["textList"] = 2,
+        ["slotLine"] = 3, ["slotEffect"] = 3, ["slotSound"] = 5,
+    };
+
+    public static void Build(string name)
+    {
+        keys.Clear();
+        if (name == "MainMenu") BuildMenu();
+        else if (name == "GameScene") BuildGame();
+    }
+
+    static void BuildMenu()
+    {
+        GameObject root = Node("menu");
+        var menu = root.AddComponent<MainMenuControl>();
+        string[] menuKeys = { "setWindowLevel", "menuGameResume", "setWindowPlayer", "setWindowSettings", "setLeaderboard", "setLivesPurchase" };
+        menu.keyList = menuKeys.Select(k => Add<Button>(Node(k, root.transform))).ToArray();
+        for (int i = 0; i < menuKeys.Length; i++) keys["menu." + menuKeys[i]] = menu.keyList[i];
+        menu.languageText = Texts(root, 28);
+        Fill(menu, Shared(menu), sizes);
+
+        for (int c = 1; c <= 10; c++)
+            for (int l = 1; l <= 2; l++)
+                Path(menu.wndLevel.transform, "Window/Background/Content/Board/Chapter (" + c + ")/Line (" + l + ")");
+        keys["wndLevel.setLeftKey"] = menu.wndLevel.keyList[1];
+        keys["wndLevel.setRightKey"] = menu.wndLevel.keyList[2];
+        string[] playerKeys = { "selectClose", "setLeftKey", "setRightKey", "selectCharacter", "purchaseCharacter" };
+        for (int i = 0; i < playerKeys.Length; i++) keys["wndPlayer." + playerKeys[i]] = menu.wndPlayer.keyList[i];
+        RewardImage(menu.wndDaily.transform);
+        RewardImage(menu.wndWeek.transform);
+        Add<Image>(Path(menu.wndLivePurchase.transform, "Window/Content/Image"));
+
+        menu.wndLivesProduct.transform.SetParent(menu.wndLives.transform, false);
+        Wire(menu.wndLivesProduct, menu.purchaseLives, menu.wndLives.purchaseFail);
+        for (int i = 0; i < 4; i++)
+        {
+            int package = i;
+            var button = Add<IAPButton>(Node("package " + i, menu.wndLivePurchase.transform));
+            button.productId = "lives_" + new[] { 10, 30, 50, 100 }[i];
+            Wire(button, () => menu.purchaseLivesPackage(package), menu.wndLivePurchase.purchaseFail);
+        }
+        Wire(menu.wndPlayer.purchaseID, menu.wndPlayer.purchaseCharacter, menu.wndPlayer.purchaseFail);
+    }
+
+    static void BuildGame()
+    {
+        GameObject root = Node("scene");
+        var scene = root.AddComponent<SceneControl>();
+        foreach (string child in new[] { "Player", "Objects", "Background" }) Node(child, root.transform);
+        Add<Camera>(Node("Main Camera")).orthographicSize = 7f;
+        scene.starObject = (GameObject)Resources.Load("Scenery/Objects/Star");
+        scene.donutObject = (GameObject)Resources.Load("Scenery/Objects/Donut0");
+        scene.languageText = Texts(root, 32);
+        Fill(scene, Shared(scene), sizes);
+
+        keys["scene.gamePause"] = Add<Button>(scene.pauseButton);
+        keys["scene.starRequestPurchase"] = Add<Button>(scene.packageButton);
+        Add<Animator>(scene.electricObject.gameObject);
+        Add<Image>(Path(scene.wndGameOver.transform, "Window/Content/Image"));
+        RewardImage(scene.wndDaily.transform);
+        RewardImage(scene.wndWeek.transform);
+        for (int i = 1; i <= 3; i++) Add<Image>(Path(scene.wndSlot.transform, "Window/SlotObjects/Object (" + i + ")/Item (3)"));
+        keys["wndSlot.slotStop"] = scene.wndSlot.slotButton;
+
+        scene.wndLivesProduct.transform.SetParent(scene.wndLives.transform, false);
+        Wire(scene.wndLivesProduct, scene.gamePurchaseLivesOk, scene.gamePurchaseFail);
+        var donuts = Add<IAPButton>(Node("purchase", scene.wndPurchase.transform));
+        donuts.productId = "donuts_40";
+        Wire(donuts, scene.gamePurchaseOk, scene.gamePurchaseFail);
+        var stars = Add<IAPButton>(Node("purchase", scene.wndStars.transform));
+        stars.productId = "level_stars";
+        Wire(stars, scene.starPurchaseOk, scene.gamePurchaseFail);
+    }
+
+    // The scene's main control; the other scene's control stays unset.
+    static Dictionary<Type, Component> Shared(Component control) => new Dictionary<Type, Component>
+    {
+        [typeof(MainMenuControl)] = control as MainMenuControl,
+        [typeof(SceneControl)] = control as SceneControl,
+        [typeof(EventSystem)] = Add<EventSystem>(Node("EventSystem")),
+    };
+
+    static Text[] Texts(GameObject root, int count) =>
+        Enumerable.Range(0, count).Select(i => Add<Text>(Node("languageText (" + i + ")", root.transform))).ToArray();
+
+    static void RewardImage(Transform window) => Add<Image>(Path(window, "Window/Content/RewardImage/Line (1)/Image"));
+
+    static void Wire(IAPButton button, Action paid, Action failed)
+    {
+        button.onPurchaseComplete = paid;
+        button.onPurchaseFailed = failed;
+    }
+}
