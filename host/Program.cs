@@ -70,7 +70,7 @@ public static class Host
         MethodInfo handler = null;
         Component script = go?.GetComponents<Component>().FirstOrDefault(c => (handler = c.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance)) != null);
         if (script == null) { Console.WriteLine("no such button: " + target); return; }
-        if (Scenes.keys.TryGetValue(target, out Button key) && (!key.interactable || !key.gameObject.activeSelf)) { Console.WriteLine("key not enabled: " + target); return; }
+        if (Scenes.keys.TryGetValue(target, out Button key) && !Scenes.alsoElsewhere.Contains(target) && (!key.interactable || !key.gameObject.activeSelf)) { Console.WriteLine("key not enabled: " + target); return; }
         object[] args = handler.GetParameters().Length == 0 ? new object[0]
             : new object[] { bool.TryParse(arg, out bool flag) ? flag : (object)int.Parse(arg ?? "0") };
         handler.Invoke(script, args);

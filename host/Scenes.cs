@@ -13,8 +13,10 @@ using static Builder;
 /// </summary>
 public static class Scenes
 {
-    // Buttons that a typed "OBJECT.METHOD" presses, so a disabled one refuses the click.
+    // Buttons that a typed "OBJECT.METHOD" presses, so a disabled one refuses the click; the
+    // warning window's "no" key calls menu.setWindowSettings too.
     public static readonly Dictionary<string, Button> keys = new Dictionary<string, Button>();
+    public static readonly string[] alsoElsewhere = { "menu.setWindowSettings" };
 
     static readonly Dictionary<string, int> sizes = new Dictionary<string, int>
     {
@@ -50,7 +52,9 @@ public static class Scenes
         RewardImage(menu.wndWeek.transform);
         Add<Image>(Path(menu.wndLivePurchase.transform, "Window/Content/Image"));
 
-        menu.wndLivesProduct.transform.SetParent(menu.wndLives.transform, false);
+        foreach (Component part in new Component[] { menu.wndLivesTimer, menu.wndLivesPrice, menu.wndLivesProduct })
+            part.transform.SetParent(menu.wndLives.transform, false);
+        menu.annunciatorText.transform.SetParent(menu.wndAnnun.transform, false);
         Wire(menu.wndLivesProduct, menu.purchaseLives, menu.wndLives.purchaseFail);
         for (int i = 0; i < 4; i++)
         {
@@ -82,7 +86,8 @@ public static class Scenes
         for (int i = 1; i <= 3; i++) Add<Image>(Path(scene.wndSlot.transform, "Window/SlotObjects/Object (" + i + ")/Item (3)"));
         keys["wndSlot.slotStop"] = scene.wndSlot.slotButton;
 
-        scene.wndLivesProduct.transform.SetParent(scene.wndLives.transform, false);
+        foreach (Component part in new Component[] { scene.wndLivesTimer, scene.wndLivesPrice, scene.wndLivesProduct })
+            part.transform.SetParent(scene.wndLives.transform, false);
         Wire(scene.wndLivesProduct, scene.gamePurchaseLivesOk, scene.gamePurchaseFail);
         var donuts = Add<IAPButton>(Node("purchase", scene.wndPurchase.transform));
         donuts.productId = "donuts_40";

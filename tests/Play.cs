@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the start as a player does: `dotnet Host.dll` in its own folder, typed commands on standard
+/// input, and what it prints. Seed and Load read and write that folder's saved data in-process.
+/// </summary>
+public static class Play
+{
+    public static string Folder() => Directory.CreateTempSubdirectory("jelly").FullName;
+
+    public static string Run(string folder, params string[] commands)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            WorkingDirectory = folder,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        using Process host = Process.Start(start);
+        host.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+        host.StandardInput.Close();
+        string output = host.StandardOutput.ReadToEnd();
+        host.WaitForExit();
+        return output;
+    }
+
+    // Saved data made before a run, as an earlier run would have left it.
+    public static string Seed(Action change)
+    {
+        string folder = Folder();
+        Load(folder);
+        change();
+        MainVars.dataSave(false);
+        return folder;
+    }
+
+    public static void Load(string folder)
+    {
+        PlayerPrefs.path = Path.Combine(folder, "playerprefs.json");
+        MainVars.dataLoad();
+    }
+
+    // The last `show` block of a run's output.
+    public static string LastShow(string output) => output.Substring(output.LastIndexOf("scene: "));
+}
