@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Builds scene objects in code, doing what the engine's editor files would: every public field that
@@ -32,12 +33,22 @@ public static class Builder
     /// Fills the empty public fields of a script. shared holds the objects every script of the
     /// scene points at (its main control); sizes gives array lengths by field name.
     /// </summary>
+    // Reward labels that only the reward and lives windows show; Label adds them there.
+    static readonly string[] optional = { "rewardDailyTime", "rewardDailyText", "rewardWeekText", "rewardWeekDonutsText" };
+
+    public static Text Label(Component window, string name)
+    {
+        var text = Add<Text>(Node(name, window.transform));
+        window.GetType().GetField(name).SetValue(window, text);
+        return text;
+    }
+
     public static void Fill(Component script, Dictionary<Type, Component> shared, Dictionary<string, int> sizes)
     {
         if (script.GetType().GetMethod("windowClose") != null) Path(script.transform, "Window");
         foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
         {
-            if (f.GetValue(script) != null) continue;
+            if (f.GetValue(script) != null || optional.Contains(f.Name)) continue;
             Type type = f.FieldType;
             if (shared.TryGetValue(type, out Component common)) f.SetValue(script, common);
             else if (type == typeof(GameObject)) f.SetValue(script, Node(f.Name, script.transform));

@@ -48,8 +48,7 @@ public static class Scenes
         keys["wndLevel.setRightKey"] = menu.wndLevel.keyList[2];
         string[] playerKeys = { "selectClose", "setLeftKey", "setRightKey", "selectCharacter", "purchaseCharacter" };
         for (int i = 0; i < playerKeys.Length; i++) keys["wndPlayer." + playerKeys[i]] = menu.wndPlayer.keyList[i];
-        RewardImage(menu.wndDaily.transform);
-        RewardImage(menu.wndWeek.transform);
+        Rewards(menu.wndDaily, menu.wndWeek, menu.wndLives);
         Add<Image>(Path(menu.wndLivePurchase.transform, "Window/Content/Image"));
 
         foreach (Component part in new Component[] { menu.wndLivesTimer, menu.wndLivesPrice, menu.wndLivesProduct })
@@ -81,8 +80,7 @@ public static class Scenes
         keys["scene.starRequestPurchase"] = Add<Button>(scene.packageButton);
         Add<Animator>(scene.electricObject.gameObject);
         Add<Image>(Path(scene.wndGameOver.transform, "Window/Content/Image"));
-        RewardImage(scene.wndDaily.transform);
-        RewardImage(scene.wndWeek.transform);
+        Rewards(scene.wndDaily, scene.wndWeek, scene.wndLives);
         for (int i = 1; i <= 3; i++) Add<Image>(Path(scene.wndSlot.transform, "Window/SlotObjects/Object (" + i + ")/Item (3)"));
         keys["wndSlot.slotStop"] = scene.wndSlot.slotButton;
 
@@ -108,7 +106,16 @@ public static class Scenes
     static Text[] Texts(GameObject root, int count) =>
         Enumerable.Range(0, count).Select(i => Add<Text>(Node("languageText (" + i + ")", root.transform))).ToArray();
 
-    static void RewardImage(Transform window) => Add<Image>(Path(window, "Window/Content/RewardImage/Line (1)/Image"));
+    // The reward windows' image and counts, and the lives window's "LIVES IN:" label.
+    static void Rewards(WindowControl daily, WindowControl week, WindowControl lives)
+    {
+        foreach (WindowControl window in new[] { daily, week })
+            Add<Image>(Path(window.transform, "Window/Content/RewardImage/Line (1)/Image"));
+        Label(daily, "rewardDailyText");
+        Label(week, "rewardWeekText");
+        Label(week, "rewardWeekDonutsText");
+        Label(lives, "rewardDailyTime");
+    }
 
     static void Wire(IAPButton button, Action paid, Action failed)
     {
