@@ -14,7 +14,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name = string.Empty;
+        public virtual string name { get; set; } = string.Empty;
         internal bool destroyed;
 
         // As in the engine, a destroyed object compares equal to null.
@@ -149,6 +149,7 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject owner;
+        public override string name { get => owner.name; set => owner.name = value; }
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
         public T GetComponent<T>() => owner.GetComponent<T>();

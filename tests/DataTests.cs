@@ -61,3 +61,25 @@ public class DataTests
         Assert.Equal("0123", ZPlayerPrefs.GetString("last_game"));
     }
 }
+
+public class RewardTests
+{
+    [Fact]
+    public void Daily_waits_grow_to_72_hours_with_3_then_5_lives_and_a_broken_streak_restarts()
+    {
+        Play.Load(Play.Folder());
+        Rewards.dailyRewardTime = 0;
+        var steps = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < 9; i++)
+        {
+            Rewards.setDailyReward();
+            steps.Add(Rewards.dailyRewardTime + ":" + Rewards.getCurrentDailyReward());
+        }
+        Assert.Equal("2:3 4:3 8:3 12:3 24:5 36:5 48:5 72:5 72:5", string.Join(" ", steps));
+
+        Rewards.weekRewardCount = 3;
+        Rewards.weekReward = System.DateTime.Now.AddDays(-3);
+        Assert.False(Rewards.checkWeekReward());
+        Assert.Equal(7, Rewards.weekRewardCount);
+    }
+}

@@ -27,7 +27,6 @@ public static class Play
         host.StandardInput.Close();
         string output = host.StandardOutput.ReadToEnd();
         host.WaitForExit();
-        if (Environment.GetEnvironmentVariable("JELLY_DUMP") is string dump) File.AppendAllText(dump, "=== " + string.Join(", ", commands) + "\n" + output);
         return output;
     }
 
