@@ -26,10 +26,10 @@ public class GameTests
     [Fact]
     public void G1_an_unowned_gadget_on_the_board_is_offered_for_donuts()
     {
-        string output = Level(2, () => { MainVars.playerDonuts = 30; ZPlayerPrefs.SetInt("gadget_power", 0); }, "show", "scene.gamePurchaseGadget false", "wait 3");
+        string output = Level(2, () => { MainVars.playerDonuts = 30; ZPlayerPrefs.SetInt("gadget_power", 0); }, "show", "scene.gamePurchaseGadget false", "wait 6", "show");
         Assert.Contains("window wndGadget: GETS INVENCIBLE FOR 20 SECONDS", output);
         Assert.Contains("25x", output);
-        Play.Load(Play.Folder());
+        Assert.Contains("donuts 5", Play.LastShow(output));
     }
 
     [Fact]
@@ -63,7 +63,6 @@ public class GameTests
         Assert.Contains("O#", output);
         Assert.Matches(@"window wndLevel: 4 \| 1 \| 01:5\d", output);
         Assert.Contains("level 2  health 100%", Play.LastShow(output));
-        Play.Load(Play.Folder());
     }
 
     [Fact]
@@ -99,7 +98,7 @@ public class GameTests
     {
         string output = Level(2, () => MainVars.playerDonuts = 10, "down 2", "right 1", "wait 2", "scene.gameResume", "wait 1", "show");
         Assert.Contains("scene.gamePause", Play.LastShow(output));
-        Play.Load(Play.Folder());
+        Assert.Contains("donuts 7", Play.LastShow(output));
 
         output = Level(2, null, "down 2", "right 1", "wait 2", "scene.gameReload", "wait 3", "show");
         Assert.Contains("lives 3", Play.LastShow(output));

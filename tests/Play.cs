@@ -40,8 +40,10 @@ public static class Play
         return folder;
     }
 
+    // Gadget counts are left to the folder's own keys: an in-process start may have filled the items.
     public static void Load(string folder)
     {
+        MainVars.collectItems.Clear();
         PlayerPrefs.path = Path.Combine(folder, "playerprefs.json");
         MainVars.dataLoad();
     }
