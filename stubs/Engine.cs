@@ -84,8 +84,6 @@ namespace UnityEngine
         bool active = true;
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
 
         public GameObject(string name, bool rectTransform)
@@ -283,11 +281,11 @@ namespace UnityEngine
         }
 
         // Sends a message such as OnApplicationQuit to every component that has it.
-        public static void Broadcast(string message, params object[] args)
+        public static void Broadcast(string message)
         {
             foreach (GameObject go in objects.ToList())
                 foreach (Component c in go.components.ToList())
-                    c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args.Select(a => a.GetType()).ToArray(), null)?.Invoke(c, args);
+                    c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(c, null);
         }
 
         static MethodInfo UpdateMethod(Type type)
@@ -317,7 +315,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -349,12 +346,10 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             if (texture == null) throw new NullReferenceException("Sprite.Create needs a texture");
-            return new Sprite { texture = texture, name = texture.name };
+            return new Sprite { name = texture.name };
         }
     }
 
@@ -403,9 +398,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random source = new System.Random();
-
-        public static void InitState(int seed) { source = new System.Random(seed); }
+        static readonly System.Random source = new System.Random();
 
         // The upper bound is excluded for ints and included for floats.
         public static int Range(int min, int max) => max <= min ? min : source.Next(min, max);
@@ -417,7 +410,7 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
     }
 
-    public enum SystemLanguage { English, Portuguese, Spanish, Unknown }
+    public enum SystemLanguage { English, Portuguese, Spanish }
 
     public static class Application
     {
@@ -442,10 +435,7 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
-    public class AsyncOperation
-    {
-        public bool isDone { get; internal set; }
-    }
+    public class AsyncOperation { }
 
     /// <summary>
     /// What the start registers under a path; Load gives null for a path that holds nothing.
@@ -469,7 +459,7 @@ namespace UnityEngine
 
         public static Object Load(string path) => assets.TryGetValue(path, out Object asset) ? asset : null;
 
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
     }
 
     public static class Input
@@ -526,14 +516,13 @@ namespace UnityEngine.SceneManagement
     {
         public static Action<string> builder;
         static string pending;
-        static AsyncOperation pendingOperation;
 
-        public static void LoadScene(string sceneName) { pending = sceneName; pendingOperation = new AsyncOperation(); }
+        public static void LoadScene(string sceneName) { pending = sceneName; }
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             LoadScene(sceneName);
-            return pendingOperation;
+            return new AsyncOperation();
         }
 
         // Loads a scene now: used by the start for the first scene and by the frame loop.
@@ -550,7 +539,6 @@ namespace UnityEngine.SceneManagement
             string name = pending;
             pending = null;
             Load(name);
-            pendingOperation.isDone = true;
         }
     }
 }

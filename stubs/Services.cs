@@ -35,7 +35,7 @@ namespace UnityEngine
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+    public enum DataSource { ReadCacheOrNetwork }
 
     public class PlayGamesClientConfiguration
     {
@@ -52,7 +52,7 @@ namespace GooglePlayGames.BasicApi
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum SavedGameRequestStatus { Success, BadInputError }
+    public enum SavedGameRequestStatus { Success }
 
     public enum ConflictResolutionStrategy { UseUnmerged }
 

@@ -117,11 +117,12 @@ public class GameTests
     }
 
     [Fact]
-    public void G12_a_ball_dropped_on_the_slot_bonus_opens_the_slot_machine_and_play_resumes()
+    public void G12_a_ball_dropped_on_Bonus0_or_taking_Bonus1_opens_the_slot_machine_and_play_resumes()
     {
         string output = Level(3, null, "right 7", "down 1", "right 2", "wait 1", "show", "wndSlot.slotStop", "wait 3", "show");
         Assert.Contains("window wndSlot", output);
         Assert.Contains("scene.gamePause", Play.LastShow(output));
+        Assert.Contains("window wndSlot", Play.LastShow(Level(2, null, "down 3", "right 1", "wait 1", "show")));
     }
 
     [Fact]
