@@ -70,7 +70,8 @@ public static class Host
         MethodInfo handler = null;
         Component script = go?.GetComponents<Component>().FirstOrDefault(c => (handler = c.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance)) != null);
         if (script == null) { Console.WriteLine("no such button: " + target); return; }
-        if (Scenes.keys.TryGetValue(target, out Button key) && !Scenes.alsoElsewhere.Contains(target) && (!key.interactable || !key.gameObject.activeSelf)) { Console.WriteLine("key not enabled: " + target); return; }
+        if (Scenes.paidOnly.Contains(target)) { Console.WriteLine(target + " runs only when the store answers paid"); return; }
+        if (!Enabled(target) && !Scenes.alsoElsewhere.Contains(target)) { Console.WriteLine("key not enabled: " + target); return; }
         object[] args = handler.GetParameters().Length == 0 ? new object[0]
             : new object[] { bool.TryParse(arg, out bool flag) ? flag : (object)int.Parse(arg ?? "0") };
         handler.Invoke(script, args);
@@ -91,6 +92,7 @@ public static class Host
         GameObject go = Scene.Find(window);
         IAPButton button = go == null ? null : Builder.InTree<IAPButton>(go).ElementAtOrDefault(index);
         if (button == null) { Console.WriteLine("no purchase button on " + window); return; }
+        if (!Enabled("buy " + window)) { Console.WriteLine("key not enabled: buy " + window); return; }
         foreach (Component c in go.GetComponents<Component>()) c.GetType().GetMethod("purchaseStart")?.Invoke(c, null);
         button.Purchase();
     }
@@ -122,8 +124,7 @@ public static class Host
                     .Where(t => t.transform.parent.GetComponent<LevelButton>() == null).Select(t => t.text).Where(t => t != "")));
         var levels = Scene.roots.SelectMany(Builder.InTree<LevelButton>).Where(b => b.GetComponent<Button>().interactable);
         if (levels.Any()) Console.WriteLine("levels enabled: " + string.Join(" ", levels.Select(b => b.transform.Find("Text").GetComponent<Text>().text)));
-        Console.WriteLine("keys enabled: " + string.Join(" ", Scenes.keys.Where(k => k.Value.interactable && k.Value.gameObject.activeSelf
-            && Scene.Find(k.Key.Split('.')[0]).GetComponents<Component>().All(c => c.GetType().GetField("windowAnim") == null || IsOpen(c))).Select(k => k.Key)));
+        Console.WriteLine("keys enabled: " + string.Join(" ", Scenes.keys.Keys.Where(Shown)));
         HeaderData header = Scene.roots.SelectMany(Builder.InTree<HeaderData>).FirstOrDefault();
         if (header == null || MainVars.sceneBuffer.Count == 0) return;
         string Value(BorderText text) => text.textList[0].text;
@@ -140,6 +141,15 @@ public static class Host
         if (item != null) return item.objectFunction == 0 ? (char)('a' + item.objectParameter) : Levels.Objects[item.objectFunction];
         return cell.objectType == 4 && MainVars.doorStatus ? 'O' : " .#@DE"[cell.objectType];
     }
+
+    // A key shows when it is enabled and its window, if it has one, is open.
+    static bool Shown(string key)
+    {
+        string owner = key.StartsWith("buy ") ? key.Substring(4) : key.Split('.')[0];
+        return Enabled(key) && Scene.Find(owner).GetComponents<Component>().All(c => c.GetType().GetField("windowAnim") == null || IsOpen(c));
+    }
+
+    static bool Enabled(string key) => !Scenes.keys.TryGetValue(key, out Button button) || button.interactable && button.gameObject.activeSelf;
 
     // A window is open when its animator's last Open or Close trigger was Open.
     static bool IsOpen(Component window)

@@ -18,6 +18,13 @@ public static class Scenes
     public static readonly Dictionary<string, Button> keys = new Dictionary<string, Button>();
     public static readonly string[] alsoElsewhere = { "menu.setWindowSettings" };
 
+    // Handlers that only a paid purchase runs, through the store's answer: never a click.
+    public static readonly string[] paidOnly =
+    {
+        "menu.purchaseLives", "menu.purchaseLivesPackage", "wndPlayer.purchaseCharacter",
+        "scene.gamePurchaseLivesOk", "scene.gamePurchaseOk", "scene.starPurchaseOk",
+    };
+
     static readonly Dictionary<string, int> sizes = new Dictionary<string, int>
     {
         ["keyList"] = 5, ["purchaseText"] = 2, ["textList"] = 2,
@@ -46,8 +53,8 @@ public static class Scenes
                 Path(menu.wndLevel.transform, "Window/Background/Content/Board/Chapter (" + c + ")/Line (" + l + ")");
         keys["wndLevel.setLeftKey"] = menu.wndLevel.keyList[1];
         keys["wndLevel.setRightKey"] = menu.wndLevel.keyList[2];
-        string[] playerKeys = { "selectClose", "setLeftKey", "setRightKey", "selectCharacter", "purchaseCharacter" };
-        for (int i = 0; i < playerKeys.Length; i++) keys["wndPlayer." + playerKeys[i]] = menu.wndPlayer.keyList[i];
+        string[] playerKeys = { "wndPlayer.selectClose", "wndPlayer.setLeftKey", "wndPlayer.setRightKey", "wndPlayer.selectCharacter", "buy wndPlayer" };
+        for (int i = 0; i < playerKeys.Length; i++) keys[playerKeys[i]] = menu.wndPlayer.keyList[i];
         Rewards(menu.wndDaily, menu.wndWeek, menu.wndLives);
         Add<Image>(Path(menu.wndLivePurchase.transform, "Window/Content/Image"));
 

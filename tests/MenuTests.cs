@@ -43,9 +43,10 @@ public class MenuTests
     {
         string folder = Play.Folder();
         string output = Play.Run(folder, "menu.setWindowPlayer", "wait 1", "wndPlayer.setRightKey", "wndPlayer.setRightKey", "wndPlayer.setRightKey", "show",
-            "buy wndPlayer", "wndPlayer.setLeftKey", "wndPlayer.setLeftKey", "wndPlayer.selectCharacter");
+            "buy wndPlayer", "wndPlayer.purchaseCharacter", "wndPlayer.setLeftKey", "wndPlayer.setLeftKey", "wndPlayer.selectCharacter");
         Assert.Contains("LEVEL | 20 | NEEDED", output.Replace("LEVEL 20", "LEVEL | 20"));
         Assert.Contains("STORE: character_3 not paid", output);
+        Assert.Contains("wndPlayer.purchaseCharacter runs only when the store answers paid", output);
         Play.Load(folder);
         Assert.Equal(1, MainVars.playerIndex);
         Assert.False(MainVars.charBuffer[3]);
