@@ -74,7 +74,8 @@ public static class Host
         if (!Enabled(target) && !Scenes.alsoElsewhere.Contains(target)) { Console.WriteLine("key not enabled: " + target); return; }
         object[] args = handler.GetParameters().Length == 0 ? new object[0]
             : new object[] { bool.TryParse(arg, out bool flag) ? flag : (object)int.Parse(arg ?? "0") };
-        handler.Invoke(script, args);
+        try { handler.Invoke(script, args); }
+        catch (TargetInvocationException e) { Console.WriteLine("error in " + target + ": " + e.InnerException); }
     }
 
     static void PressLevel(int level)

@@ -270,7 +270,11 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToList())
                 foreach (Component c in go.components.ToList())
                     if (go.activeInHierarchy && !c.destroyed && c is Behaviour b && b.enabled)
-                        UpdateMethod(c.GetType())?.Invoke(c, null);
+                    {
+                        // As in the engine, a script's exception is logged and the frame goes on.
+                        try { UpdateMethod(c.GetType())?.Invoke(c, null); }
+                        catch (TargetInvocationException e) { Debug.Log("error in " + c.GetType().Name + ".Update: " + e.InnerException); }
+                    }
             Time.realtimeSinceStartup += Time.unscaledDeltaTime;
             foreach (Coroutine co in coroutines.ToList())
             {
