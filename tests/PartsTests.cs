@@ -38,6 +38,20 @@ public class PartsTests
     }
 
     [Fact]
+    public void Health_rises_on_jelly_up_to_100_and_drains_on_empty_cells_down_to_0()
+    {
+        StartLevel(1);
+        MainVars.levelHealth = 99.5f;
+        MainVars.openCell(2, 2, false, true);
+        Assert.Equal(100f, MainVars.levelHealth);
+        MainVars.openCell(2, 2, false, true);
+        Assert.Equal(99.65f, MainVars.levelHealth, 3);
+        MainVars.levelHealth = 0.2f;
+        MainVars.openCell(2, 2, false, true);
+        Assert.Equal(0f, MainVars.levelHealth);
+    }
+
+    [Fact]
     public void G13_a_paid_star_purchase_opens_the_door()
     {
         StartLevel(1);

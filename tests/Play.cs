@@ -27,6 +27,7 @@ public static class Play
         host.StandardInput.Close();
         string output = host.StandardOutput.ReadToEnd();
         host.WaitForExit();
+        Assert.DoesNotContain("error in ", output);
         return output;
     }
 
