@@ -29,20 +29,16 @@ public static class Builder
 
     public static T Add<T>(GameObject go) where T : Component => go.GetComponent<T>() ?? go.AddComponent<T>();
 
+    // Reward labels that only the reward and lives windows show; Label adds them there.
+    static readonly string[] optional = { "rewardDailyTime", "rewardDailyText", "rewardWeekText", "rewardWeekDonutsText" };
+
+    public static void Label(Component window, string name) =>
+        window.GetType().GetField(name).SetValue(window, Add<Text>(Node(name, window.transform)));
+
     /// <summary>
     /// Fills the empty public fields of a script. shared holds the objects every script of the
     /// scene points at (its main control); sizes gives array lengths by field name.
     /// </summary>
-    // Reward labels that only the reward and lives windows show; Label adds them there.
-    static readonly string[] optional = { "rewardDailyTime", "rewardDailyText", "rewardWeekText", "rewardWeekDonutsText" };
-
-    public static Text Label(Component window, string name)
-    {
-        var text = Add<Text>(Node(name, window.transform));
-        window.GetType().GetField(name).SetValue(window, text);
-        return text;
-    }
-
     public static void Fill(Component script, Dictionary<Type, Component> shared, Dictionary<string, int> sizes)
     {
         if (script.GetType().GetMethod("windowClose") != null) Path(script.transform, "Window");
