@@ -76,4 +76,6 @@ public static class Builder
 
     public static IEnumerable<T> InTree<T>(GameObject root) where T : Component =>
         Tree(root.transform).Select(t => t.GetComponent<T>()).Where(c => c != null);
+
+    public static IEnumerable<T> InScene<T>() where T : Component => Scene.roots.SelectMany(InTree<T>);
 }

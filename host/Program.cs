@@ -80,7 +80,7 @@ public static class Host
 
     static void PressLevel(int level)
     {
-        LevelButton button = Scene.roots.SelectMany(Builder.InTree<LevelButton>)
+        LevelButton button = Builder.InScene<LevelButton>()
             .FirstOrDefault(b => b.transform.Find("Text").GetComponent<Text>().text == level.ToString());
         if (button == null) Console.WriteLine("no level button " + level + " on the screen");
         else if (!button.GetComponent<Button>().interactable) Console.WriteLine("level " + level + " is locked");
@@ -119,14 +119,14 @@ public static class Host
         var labels = Scene.Find(Scene.current == "MainMenu" ? "menu" : "scene")?.GetComponents<Component>()
             .Select(c => c.GetType().GetField("languageText")?.GetValue(c)).OfType<Text[]>().FirstOrDefault();
         if (labels != null) Console.WriteLine("labels: " + string.Join(" | ", labels.Select(t => t.text)));
-        foreach (GameObject go in Scene.roots.SelectMany(r => Builder.Tree(r.transform)).Select(t => t.gameObject))
+        foreach (GameObject go in Builder.InScene<Transform>().Select(t => t.gameObject))
             foreach (Component window in go.GetComponents<Component>().Where(IsOpen))
                 Console.WriteLine("window " + go.name + ": " + string.Join(" | ", Builder.InTree<Text>(go)
                     .Where(t => t.transform.parent.GetComponent<LevelButton>() == null).Select(t => t.text).Where(t => t != "")));
-        var levels = Scene.roots.SelectMany(Builder.InTree<LevelButton>).Where(b => b.GetComponent<Button>().interactable);
+        var levels = Builder.InScene<LevelButton>().Where(b => b.GetComponent<Button>().interactable);
         if (levels.Any()) Console.WriteLine("levels enabled: " + string.Join(" ", levels.Select(b => b.transform.Find("Text").GetComponent<Text>().text)));
         Console.WriteLine("keys enabled: " + string.Join(" ", Scenes.keys.Keys.Where(Shown)));
-        HeaderData header = Scene.roots.SelectMany(Builder.InTree<HeaderData>).FirstOrDefault();
+        HeaderData header = Builder.InScene<HeaderData>().FirstOrDefault();
         if (header == null || MainVars.sceneBuffer.Count == 0) return;
         string Value(BorderText text) => text.textList[0].text;
         Console.WriteLine("level " + Value(header.levelText) + "  health " + Value(header.healthText) + "  donuts " + Value(header.donutText)

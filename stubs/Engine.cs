@@ -197,7 +197,7 @@ namespace UnityEngine
         public Vector3 eulerAngles;
         public Vector3 localScale = new Vector3(1, 1, 1);
 
-        public Transform parent { get => parentNode; set => SetParent(value); }
+        public Transform parent => parentNode;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
@@ -258,7 +258,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly Dictionary<Type, MethodInfo> updates = new Dictionary<Type, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         public static string current { get; internal set; } = string.Empty;
         public static IEnumerable<GameObject> roots => objects.Where(o => o.transform.parent == null).ToList();
@@ -272,7 +272,7 @@ namespace UnityEngine
                     if (go.activeInHierarchy && !c.destroyed && c is Behaviour b && b.enabled)
                     {
                         // As in the engine, a script's exception is logged and the frame goes on.
-                        try { UpdateMethod(c.GetType())?.Invoke(c, null); }
+                        try { Message(c.GetType(), "Update")?.Invoke(c, null); }
                         catch (TargetInvocationException e) { Debug.Log("error in " + c.GetType().Name + ".Update: " + e.InnerException); }
                     }
             Time.realtimeSinceStartup += Time.unscaledDeltaTime;
@@ -289,13 +289,14 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.ToList())
                 foreach (Component c in go.components.ToList())
-                    c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(c, null);
+                    Message(c.GetType(), message)?.Invoke(c, null);
         }
 
-        static MethodInfo UpdateMethod(Type type)
+        // A script's method for an engine message, such as Update, looked up once a type.
+        static MethodInfo Message(Type type, string message)
         {
-            if (!updates.TryGetValue(type, out MethodInfo m))
-                updates[type] = m = type.GetMethod("Update", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (!messages.TryGetValue((type, message), out MethodInfo m))
+                messages[(type, message)] = m = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             return m;
         }
 
@@ -312,7 +313,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-        public override string ToString() => $"({x:0.00}, {y:0.00})";
     }
 
     public struct Vector3
@@ -322,7 +322,6 @@ namespace UnityEngine
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Color

@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public class PartsTests
 {
-    static T Find<T>() where T : Component => Scene.roots.SelectMany(Builder.InTree<T>).First();
+    static T Find<T>() where T : Component => Builder.InScene<T>().First();
 
     static void StartLevel(int level)
     {
