@@ -52,8 +52,8 @@ public static class Prefabs
             Item(gadgets[i], 5 + i, o => { o.storeIndex = store; Fixed(o); });
         }
         Item("Fire", 10, o => { Fixed(o); o.isKiller = true; });
-        for (int i = 0; i <= MainVars.lastEnemy; i++) Item("Enemy" + i, 11, o => { o.isEnemy = true; Fixed(o); });
-        Item("Bonus0", 12, o => { o.applyGravity = false; o.canBeKilled = true; });
+        for (int i = 0; i <= MainVars.lastEnemy; i++) Item("Enemy" + i, 11, o => { o.isEnemy = true; Fixed(o); Closed(o); });
+        Item("Bonus0", 12, o => { o.applyGravity = false; o.canBeKilled = true; Closed(o); });
         Item("Bonus1", 13, Fixed);
 
         GameObject button = Prefab("UI/LevelButton", Node("LevelButton", null, true));
@@ -73,6 +73,13 @@ public static class Prefabs
     {
         o.applyGravity = false;
         o.upperRetention = true;
+    }
+
+    // Enemies and the Bonus0 box let no one walk in: canMove opens an enemy's cell only to a powered player.
+    static void Closed(objectControl o)
+    {
+        o.horizontalPass = false;
+        o.verticalPass = false;
     }
 
     // An object prefab: objectControl with its function, and the children it animates.

@@ -42,8 +42,8 @@ public class GameTests
     [Fact]
     public void G3_a_falling_ball_crushes_an_enemy_into_a_donut_and_kills_the_player_under_it()
     {
-        string output = Level(3, null, "show", "right 7", "down 1", "right 1", "down 1", "wait 3", "show");
-        Assert.Contains("#.#o#.*.#S##", output);
+        string output = Level(3, null, "show", "right 8", "down 1", "right 1", "down 1", "wait 3", "show");
+        Assert.Contains("#.#o#.*.#S.#", output);
         Assert.Contains("window wndGameOver", Play.LastShow(output));
     }
 
@@ -68,8 +68,17 @@ public class GameTests
     [Fact]
     public void G6_an_enemy_chases_and_kills_the_player_but_not_while_he_is_powered()
     {
-        Assert.Contains("window wndGameOver", Play.LastShow(Level(4, null, "right 1", "wait 10", "show")));
-        Assert.DoesNotContain("window wndGameOver", Play.LastShow(Level(4, null, "down 2", "right 2", "wait 10", "show")));
+        // Without power the step down into the enemy's cell is refused, and the enemy catches him.
+        string output = Level(4, null, "down 2", "wait 1.6", "show", "down 1", "show");
+        Assert.Contains("#@ P X   #\n#E      D#", output);
+        Assert.Contains("window wndGameOver", Play.LastShow(output));
+
+        // With power the same step takes the enemy for a donut.
+        string screen = Play.LastShow(Level(4, null, "down 2", "right 2", "down 1", "wait 10", "show"));
+        Assert.DoesNotContain("window wndGameOver", screen);
+        Assert.Contains("donuts 1", screen);
+        Assert.Contains("#  @    D#", screen);
+        Assert.DoesNotContain("E", screen.Substring(screen.IndexOf("##########"), screen.IndexOf("legend") - screen.IndexOf("##########")));
     }
 
     [Fact]
