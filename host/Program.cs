@@ -51,18 +51,19 @@ public static class Host
             case "quit": return false;
             case "show": Show(); break;
             case "wait" when float.TryParse(arg, out float seconds): Wait(seconds); break;
-            case "level" when int.TryParse(arg, out int level): PressLevel(level); break;
-            case "buy" when arg != null: Buy(arg, words.Length > 2 ? int.Parse(words[2]) : 0); break;
+            case "level" when int.TryParse(arg, out int level): PressLevel(level); Scene.Frame(); break;
+            case "buy" when arg != null: Buy(arg, words.Length > 2 ? int.Parse(words[2]) : 0); Scene.Frame(); break;
             case "left": case "right": case "up": case "down": Arrow(words[0], arg == null ? 1 : int.Parse(arg)); break;
             default:
-                if (words[0].Contains('.')) Click(words[0], arg);
+                if (words[0].Contains('.')) { Click(words[0], arg); Scene.Frame(); }
                 else Console.WriteLine("unknown command: " + line);
                 break;
         }
         return true;
     }
 
-    // A button's onClick: the public handler on the named scene object, if its key is enabled.
+    // A button's onClick: the public handler on the named scene object, if its key is shown. Each
+    // press takes the frame it lands in, so the screen has answered it before the next one.
     static void Click(string target, string arg)
     {
         string[] parts = target.Split('.');
@@ -71,7 +72,7 @@ public static class Host
         Component script = go?.GetComponents<Component>().FirstOrDefault(c => (handler = c.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance)) != null);
         if (script == null) { Console.WriteLine("no such button: " + target); return; }
         if (Scenes.paidOnly.Contains(target)) { Console.WriteLine(target + " runs only when the store answers paid"); return; }
-        if (!Enabled(target) && !Scenes.alsoElsewhere.Contains(target)) { Console.WriteLine("key not enabled: " + target); return; }
+        if (!Shown(target)) { Console.WriteLine("key not shown: " + target); return; }
         object[] args = handler.GetParameters().Length == 0 ? new object[0]
             : new object[] { bool.TryParse(arg, out bool flag) ? flag : (object)int.Parse(arg ?? "0") };
         try { handler.Invoke(script, args); }
@@ -82,7 +83,7 @@ public static class Host
     {
         LevelButton button = Builder.InScene<LevelButton>()
             .FirstOrDefault(b => b.transform.Find("Text").GetComponent<Text>().text == level.ToString());
-        if (button == null) Console.WriteLine("no level button " + level + " on the screen");
+        if (button == null || !Open(button.transform)) Console.WriteLine("no level button " + level + " on the screen");
         else if (!button.GetComponent<Button>().interactable) Console.WriteLine("level " + level + " is locked");
         else button.buttonSelect();
     }
@@ -93,7 +94,7 @@ public static class Host
         GameObject go = Scene.Find(window);
         IAPButton button = go == null ? null : Builder.InTree<IAPButton>(go).ElementAtOrDefault(index);
         if (button == null) { Console.WriteLine("no purchase button on " + window); return; }
-        if (!Enabled("buy " + window)) { Console.WriteLine("key not enabled: buy " + window); return; }
+        if (!Shown("buy " + window)) { Console.WriteLine("key not shown: buy " + window); return; }
         foreach (Component c in go.GetComponents<Component>()) c.GetType().GetMethod("purchaseStart")?.Invoke(c, null);
         button.Purchase();
     }
@@ -122,10 +123,10 @@ public static class Host
         foreach (GameObject go in Builder.InScene<Transform>().Select(t => t.gameObject))
             foreach (Component window in go.GetComponents<Component>().Where(IsOpen))
                 Console.WriteLine("window " + go.name + ": " + string.Join(" | ", Builder.InTree<Text>(go)
-                    .Where(t => t.transform.parent.GetComponent<LevelButton>() == null).Select(t => t.text).Where(t => t != "")));
+                    .Where(t => t.gameObject.activeInHierarchy && t.transform.parent.GetComponent<LevelButton>() == null).Select(t => t.text).Where(t => t != "")));
         var levels = Builder.InScene<LevelButton>().Where(b => b.GetComponent<Button>().interactable);
         if (levels.Any()) Console.WriteLine("levels enabled: " + string.Join(" ", levels.Select(b => b.transform.Find("Text").GetComponent<Text>().text)));
-        Console.WriteLine("keys enabled: " + string.Join(" ", Scenes.keys.Keys.Where(Shown)));
+        Console.WriteLine("keys enabled: " + string.Join(" ", Scenes.keys.Values.Concat(Scenes.inWindows.Keys).Distinct().Where(Shown)));
         HeaderData header = Builder.InScene<HeaderData>().FirstOrDefault();
         if (header == null || MainVars.sceneBuffer.Count == 0) return;
         string Value(BorderText text) => text.textList[0].text;
@@ -143,14 +144,19 @@ public static class Host
         return cell.objectType == 4 && MainVars.doorStatus ? 'O' : " .#@DE"[cell.objectType];
     }
 
-    // A key shows when it is enabled and its window, if it has one, is open.
-    static bool Shown(string key)
+    // A command shows when one of its keys is enabled, active and in no closed window; one with no
+    // key of its own, when its object is no closed window and one of its inWindows windows is open.
+    static bool Shown(string command)
     {
-        string owner = key.StartsWith("buy ") ? key.Substring(4) : key.Split('.')[0];
-        return Enabled(key) && Scene.Find(owner).GetComponents<Component>().All(c => c.GetType().GetField("windowAnim") == null || IsOpen(c));
+        Button[] buttons = Scenes.keys.Where(k => k.Value == command).Select(k => k.Key).ToArray();
+        if (buttons.Length > 0) return buttons.Any(b => b.interactable && b.gameObject.activeSelf && Open(b.transform));
+        GameObject owner = Scene.Find(command.StartsWith("buy ") ? command.Substring(4) : command.Split('.')[0]);
+        return owner != null && Open(owner.transform) && (!Scenes.inWindows.TryGetValue(command, out string[] windows) || windows.Any(w => Open(Scene.Find(w).transform)));
     }
 
-    static bool Enabled(string key) => !Scenes.keys.TryGetValue(key, out Button button) || button.interactable && button.gameObject.activeSelf;
+    // An object is on the screen when it and its parents are no closed window.
+    static bool Open(Transform t) =>
+        t == null || t.gameObject.GetComponents<Component>().All(c => c.GetType().GetField("windowAnim") == null || IsOpen(c)) && Open(t.parent);
 
     // A window is open when its animator's last Open or Close trigger was Open.
     static bool IsOpen(Component window)

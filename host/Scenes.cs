@@ -13,10 +13,26 @@ using static Builder;
 /// </summary>
 public static class Scenes
 {
-    // Buttons that a typed "OBJECT.METHOD" presses, so a disabled one refuses the click; the
-    // warning window's "no" key calls menu.setWindowSettings too.
-    public static readonly Dictionary<string, Button> keys = new Dictionary<string, Button>();
-    public static readonly string[] alsoElsewhere = { "menu.setWindowSettings" };
+    // The keys that a typed "OBJECT.METHOD" presses, with that command, so a disabled or hidden
+    // one refuses the click; the warning window's single and "no" keys call menu.setWindowSettings.
+    public static readonly Dictionary<Button, string> keys = new Dictionary<Button, string>();
+
+    // Handlers on menu and scene whose keys sit in windows: they run only while one of those is open.
+    public static readonly Dictionary<string, string[]> inWindows = new Dictionary<string, string[]>
+    {
+        ["menu.gameGetDailyReward"] = new[] { "wndDaily" },
+        ["menu.gameGetWeekReward"] = new[] { "wndWeek" },
+        ["menu.setWindowWarning"] = new[] { "wndSettings" },
+        ["scene.gameGetDailyReward"] = new[] { "wndDaily" },
+        ["scene.gameGetWeekReward"] = new[] { "wndWeek" },
+        ["scene.gameReload"] = new[] { "wndPause", "wndGameOver" },
+        ["scene.gameExit"] = new[] { "wndPause", "wndGameOver" },
+        ["scene.gamePauseResume"] = new[] { "wndPause" },
+        ["scene.gameResume"] = new[] { "wndGameOver" },
+        ["scene.gamePurchaseGadget"] = new[] { "wndGadget" },
+        ["scene.gameContinueGadget"] = new[] { "wndGadget" },
+        ["scene.gamePurchaseFail"] = new[] { "wndPurchase", "wndStars", "wndLives" },
+    };
 
     // Handlers that only a paid purchase runs, through the store's answer: never a click.
     public static readonly string[] paidOnly =
@@ -44,17 +60,20 @@ public static class Scenes
         var menu = root.AddComponent<MainMenuControl>();
         string[] menuKeys = { "setWindowLevel", "menuGameResume", "setWindowPlayer", "setWindowSettings", "setLeaderboard", "setLivesPurchase" };
         menu.keyList = menuKeys.Select(k => Add<Button>(Node(k, root.transform))).ToArray();
-        for (int i = 0; i < menuKeys.Length; i++) keys["menu." + menuKeys[i]] = menu.keyList[i];
+        for (int i = 0; i < menuKeys.Length; i++) keys[menu.keyList[i]] = "menu." + menuKeys[i];
         menu.languageText = Texts(root, 28);
         Fill(menu, Shared(menu), sizes);
 
         for (int c = 1; c <= 10; c++)
             for (int l = 1; l <= 2; l++)
                 Path(menu.wndLevel.transform, "Window/Background/Content/Board/Chapter (" + c + ")/Line (" + l + ")");
-        keys["wndLevel.setLeftKey"] = menu.wndLevel.keyList[1];
-        keys["wndLevel.setRightKey"] = menu.wndLevel.keyList[2];
+        keys[menu.wndLevel.keyList[1]] = "wndLevel.setLeftKey";
+        keys[menu.wndLevel.keyList[2]] = "wndLevel.setRightKey";
         string[] playerKeys = { "wndPlayer.selectClose", "wndPlayer.setLeftKey", "wndPlayer.setRightKey", "wndPlayer.selectCharacter", "buy wndPlayer" };
-        for (int i = 0; i < playerKeys.Length; i++) keys[playerKeys[i]] = menu.wndPlayer.keyList[i];
+        for (int i = 0; i < playerKeys.Length; i++) keys[menu.wndPlayer.keyList[i]] = playerKeys[i];
+        string[] warningKeys = { "wndWarning.yesPressed", "menu.setWindowSettings", "menu.setWindowSettings" };
+        for (int i = 0; i < warningKeys.Length; i++) keys[menu.wndWarning.keyList[i]] = warningKeys[i];
+        foreach (Text text in menu.wndPlayer.purchaseText) text.transform.SetParent(menu.wndPlayer.purchaseTag.transform, false);
         Rewards(menu.wndDaily, menu.wndWeek, menu.wndLives);
         Add<Image>(Path(menu.wndLivePurchase.transform, "Window/Content/Image"));
 
@@ -83,13 +102,14 @@ public static class Scenes
         scene.languageText = Texts(root, 32);
         Fill(scene, Shared(scene), sizes);
 
-        keys["scene.gamePause"] = Add<Button>(scene.pauseButton);
-        keys["scene.starRequestPurchase"] = Add<Button>(scene.packageButton);
+        keys[Add<Button>(scene.pauseButton)] = "scene.gamePause";
+        keys[Add<Button>(scene.packageButton)] = "scene.starRequestPurchase";
+        scene.donutsText.transform.SetParent(scene.wndGameOver.transform, false);
         Add<Animator>(scene.electricObject.gameObject);
         Add<Image>(Path(scene.wndGameOver.transform, "Window/Content/Image"));
         Rewards(scene.wndDaily, scene.wndWeek, scene.wndLives);
         for (int i = 1; i <= 3; i++) Add<Image>(Path(scene.wndSlot.transform, "Window/SlotObjects/Object (" + i + ")/Item (3)"));
-        keys["wndSlot.slotStop"] = scene.wndSlot.slotButton;
+        keys[scene.wndSlot.slotButton] = "wndSlot.slotStop";
 
         foreach (Component part in new Component[] { scene.wndLivesTimer, scene.wndLivesPrice, scene.wndLivesProduct })
             part.transform.SetParent(scene.wndLives.transform, false);

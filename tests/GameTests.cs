@@ -105,7 +105,8 @@ public class GameTests
     [Fact]
     public void G10_resume_costs_donuts_and_restart_costs_a_life()
     {
-        string output = Level(2, () => MainVars.playerDonuts = 10, "down 2", "right 1", "wait 2", "scene.gameResume", "wait 1", "show");
+        string output = Level(2, () => MainVars.playerDonuts = 10, "down 2", "right 1", "wait 2", "show", "scene.gameResume", "wait 1", "show");
+        Assert.Contains("window wndGameOver: 3x", output);
         Assert.Contains("scene.gamePause", Play.LastShow(output));
         Assert.Contains("donuts 7", Play.LastShow(output));
 

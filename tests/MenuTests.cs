@@ -1,9 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class MenuTests
 {
+    // Level 1 played with the tips off and left through the pause window.
+    static readonly string[] playedLevel = { "menu.setWindowLevel", "level 1", "wait 7", "scene.gamePause", "scene.gameExit false", "wait 4" };
+
     [Fact]
     public void M1_start_up_labels_the_menu_and_enables_continue_only_for_a_valid_saved_game()
     {
@@ -43,8 +47,9 @@ public class MenuTests
     {
         string folder = Play.Folder();
         string output = Play.Run(folder, "menu.setWindowPlayer", "wait 1", "wndPlayer.setRightKey", "wndPlayer.setRightKey", "wndPlayer.setRightKey", "show",
-            "buy wndPlayer", "wndPlayer.purchaseCharacter", "wndPlayer.setLeftKey", "wndPlayer.setLeftKey", "wndPlayer.selectCharacter");
+            "buy wndPlayer", "wndPlayer.purchaseCharacter", "wndPlayer.setLeftKey", "wndPlayer.setLeftKey", "show", "wndPlayer.selectCharacter");
         Assert.Contains("LEVEL | 20 | NEEDED", output.Replace("LEVEL 20", "LEVEL | 20"));
+        Assert.DoesNotContain("NEEDED", Play.LastShow(output));
         Assert.Contains("STORE: character_3 not paid", output);
         Assert.Contains("wndPlayer.purchaseCharacter runs only when the store answers paid", output);
         Play.Load(folder);
@@ -101,8 +106,8 @@ public class MenuTests
     [Fact]
     public void M8_leaderboard_shows_the_three_star_count_reported_at_each_level_load()
     {
-        string folder = Play.Seed(() => { MainVars.levelBuffer[0] = 3; MainVars.levelBuffer[1] = 3; MainVars.levelBuffer[2] = 2; });
-        string output = Play.Run(folder, "menu.setWindowLevel", "level 1", "wait 4", "scene.gameExit false", "wait 4", "menu.setLeaderboard");
+        string folder = Play.Seed(() => { MainVars.showTips = false; MainVars.levelBuffer[0] = 3; MainVars.levelBuffer[1] = 3; MainVars.levelBuffer[2] = 2; });
+        string output = Play.Run(folder, playedLevel.Append("menu.setLeaderboard").ToArray());
         Assert.Contains("LEADERBOARD YOUR_LEADERBOARD_ID: YOUR_LEADERBOARD_ID: 2", output);
     }
 
@@ -121,12 +126,12 @@ public class MenuTests
     [Fact]
     public void M10_each_played_day_counts_the_streak_down_and_the_seventh_gives_the_weekly_reward()
     {
-        string folder = Play.Seed(() => Rewards.weekReward = DateTime.Now.AddHours(-30));
-        string output = Play.Run(folder, "menu.setWindowLevel", "level 1", "wait 4", "scene.gameExit false", "wait 4", "show");
-        Assert.Contains("PLAY JELLY MESS FOR MORE 6 CONSECUTIVE DAYS", output);
+        string folder = Play.Seed(() => { MainVars.showTips = false; Rewards.weekReward = DateTime.Now.AddHours(-30); });
+        string output = Play.Run(folder, playedLevel.Append("show").ToArray());
+        Assert.Contains("FOR MORE 6 CONSECUTIVE DAYS", output);
 
-        folder = Play.Seed(() => { Rewards.weekReward = DateTime.Now.AddHours(-30); Rewards.weekRewardCount = 1; Rewards.weekRewardCheck = 1; });
-        output = Play.Run(folder, "menu.setWindowLevel", "level 1", "wait 4", "scene.gameExit false", "wait 4", "show", "menu.gameGetWeekReward", "wait 3");
+        folder = Play.Seed(() => { MainVars.showTips = false; Rewards.weekReward = DateTime.Now.AddHours(-30); Rewards.weekRewardCount = 1; Rewards.weekRewardCheck = 1; });
+        output = Play.Run(folder, playedLevel.Concat(new[] { "show", "menu.gameGetWeekReward", "wait 3" }).ToArray());
         Assert.Contains("window wndWeek", output);
         Play.Load(folder);
         Assert.Equal(9, MainVars.playerLives);
@@ -143,5 +148,26 @@ public class MenuTests
         Assert.Contains("STORE: lives_50 not paid", output);
         Play.Load(folder);
         Assert.Equal(0, MainVars.playerLives);
+    }
+}
+
+public class ScreenTests
+{
+    [Fact]
+    public void Keys_the_screen_hides_refuse_the_click_and_leave_progress_lives_and_board_alone()
+    {
+        string folder = Play.Seed(() => { MainVars.showTips = false; MainVars.gameLevel = 5; });
+        string output = Play.Run(folder, "menu.setWindowSettings", "menu.setWindowWarning 0", "wndWarning.yesPressed", "menu.setWindowSettings", "menu.menuReturn",
+            "wait 1", "menu.setWindowLevel", "menu.gameGetDailyReward", "level 1", "wait 7", "show", "scene.gamePurchaseGadget false", "show");
+        Assert.Contains("key not shown: wndWarning.yesPressed", output);
+        Assert.Contains("key not shown: menu.gameGetDailyReward", output);
+        Assert.Contains("key not shown: scene.gamePurchaseGadget", output);
+        string before = Play.LastShow(output.Substring(0, output.LastIndexOf("scene: "))), after = Play.LastShow(output);
+        string Board(string screen) => screen.Substring(screen.IndexOf("##########"), screen.IndexOf("legend") - screen.IndexOf("##########"));
+        Assert.Equal(Board(before), Board(after));
+        Assert.Contains("lives 4", after);
+        Assert.Contains("keys enabled: scene.gamePause", after);
+        Play.Load(folder);
+        Assert.Equal(5, MainVars.gameLevel);
     }
 }
