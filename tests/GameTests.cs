@@ -78,7 +78,7 @@ public class GameTests
         Assert.DoesNotContain("window wndGameOver", screen);
         Assert.Contains("donuts 1", screen);
         Assert.Contains("#  @    D#", screen);
-        Assert.DoesNotContain("E", screen.Substring(screen.IndexOf("##########"), screen.IndexOf("legend") - screen.IndexOf("##########")));
+        Assert.DoesNotContain("E", Play.Board(screen));
     }
 
     [Fact]
@@ -91,8 +91,8 @@ public class GameTests
         Assert.Matches(@"time 01:5\d", screen);
 
         string poisoned = Play.LastShow(Level(4, null, "down 2", "right 4", "wait 1", "show"));
-        Assert.DoesNotContain("E", poisoned.Substring(0, poisoned.IndexOf("legend")).Substring(poisoned.IndexOf("##########")));
-        Assert.Contains("o", poisoned.Substring(0, poisoned.IndexOf("legend")).Substring(poisoned.IndexOf("##########")));
+        Assert.DoesNotContain("E", Play.Board(poisoned));
+        Assert.Contains("o", Play.Board(poisoned));
     }
 
     [Fact]

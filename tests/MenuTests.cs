@@ -163,8 +163,7 @@ public class ScreenTests
         Assert.Contains("key not shown: menu.gameGetDailyReward", output);
         Assert.Contains("key not shown: scene.gamePurchaseGadget", output);
         string before = Play.LastShow(output.Substring(0, output.LastIndexOf("scene: "))), after = Play.LastShow(output);
-        string Board(string screen) => screen.Substring(screen.IndexOf("##########"), screen.IndexOf("legend") - screen.IndexOf("##########"));
-        Assert.Equal(Board(before), Board(after));
+        Assert.Equal(Play.Board(before), Play.Board(after));
         Assert.Contains("lives 4", after);
         Assert.Contains("keys enabled: scene.gamePause", after);
         Play.Load(folder);

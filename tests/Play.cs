@@ -51,4 +51,7 @@ public static class Play
 
     // The last `show` block of a run's output.
     public static string LastShow(string output) => output.Substring(output.LastIndexOf("scene: "));
+
+    // The board of a `show` block, from its top wall to the legend.
+    public static string Board(string screen) => screen.Substring(screen.IndexOf("##########"), screen.IndexOf("legend") - screen.IndexOf("##########"));
 }
