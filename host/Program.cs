@@ -52,8 +52,8 @@ public static class Host
             case "show": Show(); break;
             case "wait" when float.TryParse(arg, out float seconds): Wait(seconds); break;
             case "level" when int.TryParse(arg, out int level): PressLevel(level); Scene.Frame(); break;
-            case "buy" when arg != null: Buy(arg, words.Length > 2 ? int.Parse(words[2]) : 0); Scene.Frame(); break;
-            case "left": case "right": case "up": case "down": Arrow(words[0], arg == null ? 1 : int.Parse(arg)); break;
+            case "buy" when arg != null: if (Count(words, 2, 0, out int index)) { Buy(arg, index); Scene.Frame(); } break;
+            case "left": case "right": case "up": case "down": if (Count(words, 1, 1, out int cells)) Arrow(words[0], cells); break;
             default:
                 if (words[0].Contains('.')) { Click(words[0], arg); Scene.Frame(); }
                 else Console.WriteLine("unknown command: " + line);
@@ -62,19 +62,31 @@ public static class Host
         return true;
     }
 
-    // A button's onClick: the public handler on the named scene object, if its key is shown. Each
-    // press takes the frame it lands in, so the screen has answered it before the next one.
+    // The number at words[at], or none when it is not typed; a word that is no number prints one line.
+    static bool Count(string[] words, int at, int none, out int count)
+    {
+        count = none;
+        if (words.Length <= at || int.TryParse(words[at], out count)) return true;
+        Console.WriteLine("not a number: " + words[at]);
+        return false;
+    }
+
+    // A button's onClick: the public handler on the named scene object, if it is a key of the
+    // screens and shown; a key that fixes the argument takes no other. Each press takes the frame
+    // it lands in, so the screen has answered it before the next one.
     static void Click(string target, string arg)
     {
         string[] parts = target.Split('.');
         GameObject go = Scene.Find(parts[0]);
         MethodInfo handler = null;
         Component script = go?.GetComponents<Component>().FirstOrDefault(c => (handler = c.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance)) != null);
-        if (script == null) { Console.WriteLine("no such button: " + target); return; }
+        string[] commands = Scenes.keys.Values.Concat(Scenes.inWindows.Keys).Where(c => c == target || c.StartsWith(target + " ")).ToArray();
+        string command = commands.Contains(target) ? target : (target + " " + arg).Trim();
         if (Scenes.paidOnly.Contains(target)) { Console.WriteLine(target + " runs only when the store answers paid"); return; }
-        if (!Shown(target)) { Console.WriteLine("key not shown: " + target); return; }
+        if (script == null || commands.Length == 0) { Console.WriteLine("no such button: " + target); return; }
+        if (!commands.Contains(command) || !Shown(command)) { Console.WriteLine("key not shown: " + command); return; }
         object[] args = handler.GetParameters().Length == 0 ? new object[0]
-            : new object[] { bool.TryParse(arg, out bool flag) ? flag : (object)int.Parse(arg ?? "0") };
+            : new object[] { bool.TryParse(arg, out bool flag) ? flag : (object)int.Parse(arg) };
         try { handler.Invoke(script, args); }
         catch (TargetInvocationException e) { Console.WriteLine("error in " + target + ": " + e.InnerException); }
     }

@@ -17,19 +17,35 @@ public static class Scenes
     // one refuses the click; the warning window's single and "no" keys call menu.setWindowSettings.
     public static readonly Dictionary<Button, string> keys = new Dictionary<Button, string>();
 
-    // Handlers on menu and scene whose keys sit in windows: they run only while one of those is open.
+    // The window keys with the handler they call (and its argument where the key fixes it): they
+    // run only while one of their windows is open.
     public static readonly Dictionary<string, string[]> inWindows = new Dictionary<string, string[]>
     {
         ["menu.gameGetDailyReward"] = new[] { "wndDaily" },
         ["menu.gameGetWeekReward"] = new[] { "wndWeek" },
-        ["menu.setWindowWarning"] = new[] { "wndSettings" },
+        ["menu.setWindowWarning 0"] = new[] { "wndSettings" },
+        ["menu.setWindowWarning 1"] = new[] { "wndSettings" },
+        ["menu.menuReturn"] = new[] { "wndLevel", "wndSettings", "wndLives", "wndLivePurchase", "wndAnnun" },
+        ["wndSettings.addMusic"] = new[] { "wndSettings" },
+        ["wndSettings.decMusic"] = new[] { "wndSettings" },
+        ["wndSettings.addFX"] = new[] { "wndSettings" },
+        ["wndSettings.decFX"] = new[] { "wndSettings" },
+        ["wndSettings.setTips"] = new[] { "wndSettings" },
+        ["wndSettings.setLanguage 0"] = new[] { "wndSettings" },
+        ["wndSettings.setLanguage 1"] = new[] { "wndSettings" },
+        ["wndSettings.setLanguage 2"] = new[] { "wndSettings" },
+        ["buy wndLives"] = new[] { "wndLives" },
+        ["buy wndLivePurchase"] = new[] { "wndLivePurchase" },
+        ["buy wndPurchase"] = new[] { "wndPurchase" },
+        ["buy wndStars"] = new[] { "wndStars" },
         ["scene.gameGetDailyReward"] = new[] { "wndDaily" },
         ["scene.gameGetWeekReward"] = new[] { "wndWeek" },
         ["scene.gameReload"] = new[] { "wndPause", "wndGameOver" },
-        ["scene.gameExit"] = new[] { "wndPause", "wndGameOver" },
+        ["scene.gameExit true"] = new[] { "wndPause" },
+        ["scene.gameExit false"] = new[] { "wndGameOver" },
         ["scene.gamePauseResume"] = new[] { "wndPause" },
         ["scene.gameResume"] = new[] { "wndGameOver" },
-        ["scene.gamePurchaseGadget"] = new[] { "wndGadget" },
+        ["scene.gamePurchaseGadget false"] = new[] { "wndGadget" },
         ["scene.gameContinueGadget"] = new[] { "wndGadget" },
         ["scene.gamePurchaseFail"] = new[] { "wndPurchase", "wndStars", "wndLives" },
     };

@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests
 {
     // Level 1 played with the tips off and left through the pause window.
-    static readonly string[] playedLevel = { "menu.setWindowLevel", "level 1", "wait 7", "scene.gamePause", "scene.gameExit false", "wait 4" };
+    static readonly string[] playedLevel = { "menu.setWindowLevel", "level 1", "wait 7", "scene.gamePause", "scene.gameExit true", "wait 4" };
 
     [Fact]
     public void M1_start_up_labels_the_menu_and_enables_continue_only_for_a_valid_saved_game()
@@ -154,18 +154,24 @@ public class MenuTests
 public class ScreenTests
 {
     [Fact]
-    public void Keys_the_screen_hides_refuse_the_click_and_leave_progress_lives_and_board_alone()
+    public void Keys_the_screen_hides_or_never_shows_refuse_the_click_and_leave_progress_lives_and_board_alone()
     {
         string folder = Play.Seed(() => { MainVars.showTips = false; MainVars.gameLevel = 5; });
-        string output = Play.Run(folder, "menu.setWindowSettings", "menu.setWindowWarning 0", "wndWarning.yesPressed", "menu.setWindowSettings", "menu.menuReturn",
-            "wait 1", "menu.setWindowLevel", "menu.gameGetDailyReward", "level 1", "wait 7", "show", "scene.gamePurchaseGadget false", "show");
+        string output = Play.Run(folder, "menu.dataManager 1", "menu.menuGameOpen 7", "menu.setWindowSettings", "menu.setWindowWarning 0", "wndWarning.yesPressed",
+            "menu.setWindowSettings", "menu.menuReturn", "wait 1", "menu.setWindowLevel", "menu.gameGetDailyReward", "level 2", "wait 7", "show",
+            "scene.gamePurchaseGadget false", "left x", "show", "down 2", "right 1", "wait 2", "scene.gameExit true", "scene.gameExit false", "wait 4", "show");
+        Assert.Contains("no such button: menu.dataManager", output);
+        Assert.Contains("no such button: menu.menuGameOpen", output);
         Assert.Contains("key not shown: wndWarning.yesPressed", output);
         Assert.Contains("key not shown: menu.gameGetDailyReward", output);
-        Assert.Contains("key not shown: scene.gamePurchaseGadget", output);
-        string before = Play.LastShow(output.Substring(0, output.LastIndexOf("scene: "))), after = Play.LastShow(output);
-        Assert.Equal(Play.Board(before), Play.Board(after));
-        Assert.Contains("lives 4", after);
-        Assert.Contains("keys enabled: scene.gamePause", after);
+        Assert.Contains("key not shown: scene.gamePurchaseGadget false", output);
+        Assert.Contains("key not shown: scene.gameExit true", output);
+        Assert.Contains("not a number: x\nscene: GameScene", output);
+        string[] screens = output.Split("scene: ").Skip(1).ToArray();
+        Assert.Equal(Play.Board(screens[0]), Play.Board(screens[1]));
+        Assert.Contains("lives 4", screens[1]);
+        Assert.Contains("keys enabled: scene.gamePause", screens[1]);
+        Assert.DoesNotContain("menu.menuGameResume", screens[2]);
         Play.Load(folder);
         Assert.Equal(5, MainVars.gameLevel);
     }
