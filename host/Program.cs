@@ -80,7 +80,7 @@ public static class Host
         GameObject go = Scene.Find(parts[0]);
         MethodInfo handler = null;
         Component script = go?.GetComponents<Component>().FirstOrDefault(c => (handler = c.GetType().GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance)) != null);
-        string[] commands = Scenes.keys.Values.Concat(Scenes.inWindows.Keys).Where(c => c == target || c.StartsWith(target + " ")).ToArray();
+        string[] commands = Scenes.Commands.Where(c => c == target || c.StartsWith(target + " ")).ToArray();
         string command = commands.Contains(target) ? target : (target + " " + arg).Trim();
         if (Scenes.paidOnly.Contains(target)) { Console.WriteLine(target + " runs only when the store answers paid"); return; }
         if (script == null || commands.Length == 0) { Console.WriteLine("no such button: " + target); return; }
@@ -138,7 +138,7 @@ public static class Host
                     .Where(t => t.gameObject.activeInHierarchy && t.transform.parent.GetComponent<LevelButton>() == null).Select(t => t.text).Where(t => t != "")));
         var levels = Builder.InScene<LevelButton>().Where(b => b.GetComponent<Button>().interactable);
         if (levels.Any()) Console.WriteLine("levels enabled: " + string.Join(" ", levels.Select(b => b.transform.Find("Text").GetComponent<Text>().text)));
-        Console.WriteLine("keys enabled: " + string.Join(" ", Scenes.keys.Values.Concat(Scenes.inWindows.Keys).Distinct().Where(Shown)));
+        Console.WriteLine("keys enabled: " + string.Join(" ", Scenes.Commands.Where(Shown)));
         HeaderData header = Builder.InScene<HeaderData>().FirstOrDefault();
         if (header == null || MainVars.sceneBuffer.Count == 0) return;
         string Value(BorderText text) => text.textList[0].text;
@@ -157,13 +157,13 @@ public static class Host
     }
 
     // A command shows when one of its keys is enabled, active and in no closed window; one with no
-    // key of its own, when its object is no closed window and one of its inWindows windows is open.
+    // key of its own, when it is in inWindows, its object is no closed window and one of its windows is open.
     static bool Shown(string command)
     {
         Button[] buttons = Scenes.keys.Where(k => k.Value == command).Select(k => k.Key).ToArray();
         if (buttons.Length > 0) return buttons.Any(b => b.interactable && b.gameObject.activeSelf && Open(b.transform));
         GameObject owner = Scene.Find(command.StartsWith("buy ") ? command.Substring(4) : command.Split('.')[0]);
-        return owner != null && Open(owner.transform) && (!Scenes.inWindows.TryGetValue(command, out string[] windows) || windows.Any(w => Open(Scene.Find(w).transform)));
+        return owner != null && Open(owner.transform) && Scenes.inWindows.TryGetValue(command, out string[] windows) && windows.Any(w => Open(Scene.Find(w).transform));
     }
 
     // An object is on the screen when it and its parents are no closed window.

@@ -50,6 +50,9 @@ public static class Scenes
         ["scene.gamePurchaseFail"] = new[] { "wndPurchase", "wndStars", "wndLives" },
     };
 
+    // Every command that a key of the screens presses.
+    public static IEnumerable<string> Commands => keys.Values.Concat(inWindows.Keys).Distinct();
+
     // Handlers that only a paid purchase runs, through the store's answer: never a click.
     public static readonly string[] paidOnly =
     {
