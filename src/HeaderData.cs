@@ -94,7 +94,7 @@ public class HeaderData : MonoBehaviour
 			
 			// The alarm flags make StartAlarm and StopAlarm fire only on a state change, not on
 			// every redraw.
-			if ((healthAlarming && MainVars.levelHealth > 10) || noAlarm)
+			if (healthAlarming && (MainVars.levelHealth > 10 || noAlarm))
 			{
 				healthAlarming = false;
 				if (healthAnimation != null) healthAnimation.SetTrigger("StopAlarm");
@@ -173,7 +173,7 @@ public class HeaderData : MonoBehaviour
 			var minutesTime = durationSeconds / 60;
 	
 			var minutes = Mathf.Floor(minutesTime);
-			var seconds = Mathf.Floor((minutesTime - minutes) * 60);
+			var seconds = Mathf.Floor(durationSeconds - minutes * 60);
 			
 			var timeString = minutes.ToString("00") + ":" + seconds.ToString("00");
 			

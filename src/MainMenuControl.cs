@@ -28,11 +28,7 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
     private float musicVolume = default(float);
     private float musicVolumeTarget = default(float);
     private bool livesOffer = true;
-    /// <summary>
-    /// This lowercase start is not a Unity message name, so Unity never calls it on its own; it
-    /// only runs if invoked explicitly.
-    /// </summary>
-    public virtual void start() {
+    public virtual void Start() {
         UnityEngine.Time.timeScale = 1;
         UnityEngine.Application.targetFrameRate = 30;
         UnityEngine.Screen.sleepTimeout = -1;

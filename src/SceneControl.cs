@@ -91,7 +91,7 @@ public class SceneControl : MonoBehaviour
     bool tipOpen;
     bool showTips;
 
-    public void start()
+    public void Start()
     {
         Time.timeScale = 1f;
         Application.targetFrameRate = 30;
@@ -1586,6 +1586,7 @@ public class SceneControl : MonoBehaviour
         bool tipItem = false;
         bool tipTakeItem = false;
         bool tipOpenDoor = false;
+        bool tipDoor = false;
 
         List<bool> tipGadgets = new List<bool>();
         Vector2 tempStart = new Vector2(((float)MainVars.sceneX * 0.5f) * MainVars.cellDrift, (float)(0 - MainVars.sceneY) * 0.5f * MainVars.cellDrift);
@@ -1668,9 +1669,9 @@ public class SceneControl : MonoBehaviour
                         }
                     }
 
-                    if ((MainVars.sceneBuffer[tempIndex].objectType == 4) && (MainVars.playerLevel == 1))
+                    if ((MainVars.sceneBuffer[tempIndex].objectType == 4) && (MainVars.playerLevel == 1) && (tipDoor == false))
                     {
-                        tipBall = true;
+                        tipDoor = true;
 
                         tipList.Add(new TipData(tempStart, tempEnd, MainVars.languageString("YOUR GOAL IS TO GO THROUGH THIS DOOR AND GO TO THE NEXT LEVEL WHEN YOU HAVE SUFFICIENT STARS", "SEU OBJETIVO É PASSAR POR ESTA PORTA E IR PARA A PRÓXIMA FASE QUANDO TIVER ESTRELAS SUFICIENTES", "TU OBJETIVO ES PASAR POR ESTA PUERTA E IR PARA EL SIGIENTE NIVEL CUANDO TENGAS ESTRELLAS SUFICIENTES")));
                         tempStart = tempEnd;

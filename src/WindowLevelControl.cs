@@ -177,7 +177,7 @@ public class WindowLevelControl : UnityEngine.MonoBehaviour
 		float time = tSecs;
 		float tMins = time / 60;
 		float tMinutes = UnityEngine.Mathf.Floor(tMins);
-		float tSeconds = UnityEngine.Mathf.Floor((tMins - tMinutes) * 60);
+		float tSeconds = UnityEngine.Mathf.Floor(time - tMinutes * 60);
 		return ("" + tMinutes.ToString("00")) + ":" + tSeconds.ToString("00");
 	}
 }

@@ -92,7 +92,7 @@ public void Update (){
 	case 3:
 		objectPosY += Time.deltaTime * MainVars.playerFallSpeed;
 		if (objectPosY > 0.5f)
-			objectPosX = 0.5f;
+			objectPosY = 0.5f;
 		objectSetPosition();
 		if (objectPosY >= 0 )
 			checkPosition(true);
@@ -136,7 +136,7 @@ public void Update (){
 	case 8:
 		objectPosY += Time.deltaTime * MainVars.enemySpeed;
 		if (objectPosY > 0.5f)
-			objectPosX = 0.5f;
+			objectPosY = 0.5f;
 		objectSetPosition();
 		if (objectPosY >= 0 && started)
 			checkPosition(true);
@@ -144,7 +144,7 @@ public void Update (){
 	case 9:
 		objectPosY -= Time.deltaTime * MainVars.enemySpeed;
 		if (objectPosY < -0.5f)
-			objectPosX = -0.5f;
+			objectPosY = -0.5f;
 		objectSetPosition();
 		if (objectPosY <= 0 && started)
 			checkPosition(true);

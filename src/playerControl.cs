@@ -238,7 +238,7 @@ public class playerControl : MonoBehaviour
     {
         // This must be read before the player's cell is overwritten with type 3 below. Spawning on
         // an open door ends the level at once.
-        bool cellOccupied = (MainVars.sceneBuffer[MainVars.playerY * MainVars.sceneX + MainVars.playerX].objectType == 4 && 
+        bool cellOccupied = (MainVars.sceneBuffer[cellY * MainVars.sceneX + cellX].objectType == 4 && 
         MainVars.doorStatus);
 
         // Protection is dropped on the first accepted move in controlCheck.

@@ -156,6 +156,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
+        internal bool started;
     }
 
     public class MonoBehaviour : Behaviour
@@ -251,8 +252,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The loaded scene, and the frame loop: once a frame, Update on each enabled component of every
-    /// active object, then the coroutines, then a pending scene load.
+    /// The loaded scene, and the frame loop: once a frame, Start (the first time) and Update on each
+    /// enabled component of every active object, then the coroutines, then a pending scene load.
     /// </summary>
     public static class Scene
     {
@@ -271,9 +272,18 @@ namespace UnityEngine
                 foreach (Component c in go.components.ToList())
                     if (go.activeInHierarchy && !c.destroyed && c is Behaviour b && b.enabled)
                     {
-                        // As in the engine, a script's exception is logged and the frame goes on.
-                        try { Message(c.GetType(), "Update")?.Invoke(c, null); }
-                        catch (TargetInvocationException e) { Debug.Log("error in " + c.GetType().Name + ".Update: " + e.InnerException); }
+                        // As in the engine, Start runs once before the first Update, and a script's
+                        // exception is logged and the frame goes on.
+                        try
+                        {
+                            if (!b.started)
+                            {
+                                b.started = true;
+                                Message(c.GetType(), "Start")?.Invoke(c, null);
+                            }
+                            Message(c.GetType(), "Update")?.Invoke(c, null);
+                        }
+                        catch (TargetInvocationException e) { Debug.Log("error in " + c.GetType().Name + ": " + e.InnerException); }
                     }
             Time.realtimeSinceStartup += Time.unscaledDeltaTime;
             foreach (Coroutine co in coroutines.ToList())

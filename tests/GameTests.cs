@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 public class GameTests
@@ -124,6 +125,18 @@ public class GameTests
         string screen = Play.LastShow(output);
         Assert.Contains("lives 4", screen);
         Assert.Contains("# @..*...#", screen);
+    }
+
+    [Fact]
+    public void G15_a_resumed_game_shows_its_saved_whole_seconds()
+    {
+        string folder = Play.Seed(() => { MainVars.showTips = false; MainVars.gameLevel = 1; });
+        Play.Run(folder, "menu.setWindowLevel", "level 1", "wait 7", "scene.gamePause", "scene.gameExit true", "wait 4");
+        Play.Load(folder);
+        string saved = ZPlayerPrefs.GetString("last_game");
+        ZPlayerPrefs.SetString("last_game", saved.Substring(0, 15) + "0125" + saved.Substring(19));
+        PlayerPrefs.Save();
+        Assert.Contains("time 02:05", Play.Run(folder, "menu.menuGameResume", "wait 4", "show"));
     }
 
     [Fact]

@@ -52,6 +52,19 @@ public class PartsTests
     }
 
     [Fact]
+    public void M1_G1_each_scene_keeps_the_screen_awake_from_its_start()
+    {
+        Screen.sleepTimeout = 0;
+        Host.Start(Play.Seed(() => { MainVars.showTips = false; MainVars.gameLevel = 1; }));
+        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+        Screen.sleepTimeout = 0;
+        Host.Command("menu.setWindowLevel");
+        Host.Command("level 1");
+        Host.Wait(7);
+        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+    }
+
+    [Fact]
     public void G13_a_paid_star_purchase_opens_the_door()
     {
         StartLevel(1);
