@@ -134,6 +134,7 @@ public class GameTests
         Play.Run(folder, "menu.setWindowLevel", "level 1", "wait 7", "scene.gamePause", "scene.gameExit true", "wait 4");
         Play.Load(folder);
         string saved = ZPlayerPrefs.GetString("last_game");
+        // The saved levelTime's 4 digits follow "00", level, max stars, donuts, stars and health.
         ZPlayerPrefs.SetString("last_game", saved.Substring(0, 15) + "0125" + saved.Substring(19));
         PlayerPrefs.Save();
         Assert.Contains("time 02:05", Play.Run(folder, "menu.menuGameResume", "wait 4", "show"));
