@@ -12,139 +12,138 @@ public class FileManager : MonoBehaviour
 	/// </summary>
 	public static GameObject blockLoad(int blockType, int blockModel)
 	{
-		return Resources.Load(RuntimeServices.op_Addition("Scenery/Background/", getBlockName(blockType, blockModel))) as GameObject;
+		return Resources.Load("Scenery/Background/" + getBlockName(blockType, blockModel)) as GameObject;
 	}
 
 	public static GameObject playerLoad()
 	{
 		// The prefab name comes from MainVars.playerIndex, so playerIndex 3 loads
 		// "Scenery/Player/Player3".
-		return Resources.Load(RuntimeServices.op_Addition("Scenery/Player/Player", MainVars.playerIndex.ToString("0"))) as GameObject;
+		return Resources.Load("Scenery/Player/Player" + MainVars.playerIndex.ToString("0")) as GameObject;
 	}
 
 	public static GameObject playerSelectLoad(int pIndex)
 	{
-		return Resources.Load(RuntimeServices.op_Addition("Scenery/Player/Selection/Player", pIndex.ToString("0"))) as GameObject;
+		return Resources.Load("Scenery/Player/Selection/Player" + pIndex.ToString("0")) as GameObject;
 	}
 
 	public static Sprite spriteLoad(string cName)
 	{
-		Texture2D texture2D = Resources.Load(RuntimeServices.op_Addition("Textures/", cName)) as Texture2D;
+		Texture2D texture = Resources.Load("Textures/" + cName) as Texture2D;
 		// The texture must exist under Textures/, because its width and height are read directly.
 		// The pivot is the centre, at 100 pixels per unit.
-		return Sprite.Create(texture2D, new Rect(0f, 0f, (float)((Texture)texture2D).width, (float)((Texture)texture2D).height), new Vector2(0.5f, 0.5f), 100f);
+		return Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100f);
 	}
 
 	public static GameObject objectLoad(string cName)
 	{
-		return Resources.Load(RuntimeServices.op_Addition("Scenery/Objects/", cName)) as GameObject;
+		return Resources.Load("Scenery/Objects/" + cName) as GameObject;
 	}
 
 	public static GameObject levelLoad(string cName)
 	{
-		return Resources.Load(RuntimeServices.op_Addition("Levels/", cName)) as GameObject;
+		return Resources.Load("Levels/" + cName) as GameObject;
 	}
 
 	public static GameObject UIObjectLoad(string cName)
 	{
-		return Resources.Load(RuntimeServices.op_Addition("UI/", cName)) as GameObject;
+		return Resources.Load("UI/" + cName) as GameObject;
 	}
 
 	private static string getBlockName(int blockType, int blockModel)
 	{
-		string text = "Wall0";
+		string blockName = "Wall0";
 		// Types below 2 get a random Block name. Type 2 maps models 0 to 17 to WallN, and any
 		// other model stays "Wall0". Type 4 is "Door", and every other type falls back to "Wall0".
 		if (blockType < 2)
 		{
-			// The integer Random.Range excludes its maximum, so num is 0 to 3.
-			int num = UnityEngine.Random.Range(0, 4);
-			if (num > 3)
+			// The integer Random.Range excludes its maximum, so blockIndex is 0 to 3.
+			int blockIndex = UnityEngine.Random.Range(0, 4);
+			if (blockIndex > 3)
 			{
-				num = 3;
+				blockIndex = 3;
 			}
-			text = RuntimeServices.op_Addition("Block", num.ToString("0"));
+			blockName = "Block" + blockIndex.ToString("0");
 		}
 		else if (blockType == 2)
 		{
-			int num2 = blockModel;
-			if (num2 == 0)
+			if (blockModel == 0)
 			{
-				text = "Wall0";
+				blockName = "Wall0";
 			}
-			else if (num2 == 1)
+			else if (blockModel == 1)
 			{
-				text = "Wall1";
+				blockName = "Wall1";
 			}
-			else if (num2 == 2)
+			else if (blockModel == 2)
 			{
-				text = "Wall2";
+				blockName = "Wall2";
 			}
-			else if (num2 == 3)
+			else if (blockModel == 3)
 			{
-				text = "Wall3";
+				blockName = "Wall3";
 			}
-			else if (num2 == 4)
+			else if (blockModel == 4)
 			{
-				text = "Wall4";
+				blockName = "Wall4";
 			}
-			else if (num2 == 5)
+			else if (blockModel == 5)
 			{
-				text = "Wall5";
+				blockName = "Wall5";
 			}
-			else if (num2 == 6)
+			else if (blockModel == 6)
 			{
-				text = "Wall6";
+				blockName = "Wall6";
 			}
-			else if (num2 == 7)
+			else if (blockModel == 7)
 			{
-				text = "Wall7";
+				blockName = "Wall7";
 			}
-			else if (num2 == 8)
+			else if (blockModel == 8)
 			{
-				text = "Wall8";
+				blockName = "Wall8";
 			}
-			else if (num2 == 9)
+			else if (blockModel == 9)
 			{
-				text = "Wall9";
+				blockName = "Wall9";
 			}
-			else if (num2 == 10)
+			else if (blockModel == 10)
 			{
-				text = "Wall10";
+				blockName = "Wall10";
 			}
-			else if (num2 == 11)
+			else if (blockModel == 11)
 			{
-				text = "Wall11";
+				blockName = "Wall11";
 			}
-			else if (num2 == 12)
+			else if (blockModel == 12)
 			{
-				text = "Wall12";
+				blockName = "Wall12";
 			}
-			else if (num2 == 13)
+			else if (blockModel == 13)
 			{
-				text = "Wall13";
+				blockName = "Wall13";
 			}
-			else if (num2 == 14)
+			else if (blockModel == 14)
 			{
-				text = "Wall14";
+				blockName = "Wall14";
 			}
-			else if (num2 == 15)
+			else if (blockModel == 15)
 			{
-				text = "Wall15";
+				blockName = "Wall15";
 			}
-			else if (num2 == 16)
+			else if (blockModel == 16)
 			{
-				text = "Wall16";
+				blockName = "Wall16";
 			}
-			else if (num2 == 17)
+			else if (blockModel == 17)
 			{
-				text = "Wall17";
+				blockName = "Wall17";
 			}
 		}
 		else if (blockType == 4)
 		{
-			text = "Door";
+			blockName = "Door";
 		}
-		return text;
+		return blockName;
 	}
 }

@@ -234,7 +234,7 @@ public class MainVars : MonoBehaviour
 	{
 		// The board is row-major and sceneX is the row width. With sceneX 8, cell (3,2) maps to
 		// 2*8+3 = 19.
-		int index = (int)(cellY * sceneX + cellX);
+		int index = cellY * sceneX + cellX;
 		if (lifeManage)
 		{
 			// objectType 1 adds 1 health, capped at 100. Type 0 drains 0.35, floored at 0. Other
@@ -242,7 +242,7 @@ public class MainVars : MonoBehaviour
 			if (sceneBuffer[index].objectType == 1)
 			{
 				levelHealth += 1f;
-				if (!(levelHealth <= 100f))
+				if (levelHealth > 100f)
 				{
 					levelHealth = 100f;
 				}
@@ -251,7 +251,7 @@ public class MainVars : MonoBehaviour
 			else if (sceneBuffer[index].objectType == 0)
 			{
 				levelHealth -= 0.35f;
-				if (!(levelHealth >= 0f))
+				if (levelHealth < 0f)
 				{
 					levelHealth = 0f;
 				}
@@ -327,7 +327,7 @@ public class MainVars : MonoBehaviour
 	public static void timeAdd(float tQty)
 	{
 		// Time is added only while below 60, and a single add can overshoot: 55 + 10 gives 65.
-		if (!(levelTime >= 60f))
+		if (levelTime < 60f)
 		{
 			levelTime += tQty;
 			scoreChange = true;
@@ -343,7 +343,7 @@ public class MainVars : MonoBehaviour
 		playerLevel = 1;
 		playerIndex = 0;
 		// levelBuffer must already hold 100 entries (dataLoad fills it), or the indexer throws.
-		for (int i = 0; i < 100; i++)
+		for (int i = 0; i < lastLevel; i++)
 		{
 			levelBuffer[i] = 0;
 		}
@@ -370,15 +370,15 @@ public class MainVars : MonoBehaviour
 		// Convert.ToInt64 and DateTime.FromBinary.
 		ZPlayerPrefs.SetString("daily_reward", Rewards.dailyReward.ToBinary().ToString());
 		ZPlayerPrefs.SetString("week_reward", Rewards.weekReward.ToBinary().ToString());
-		for (int i = 0; i < 100; i++)
+		for (int i = 0; i < lastLevel; i++)
 		{
-			ZPlayerPrefs.SetInt(RuntimeServices.op_Addition("level_", i.ToString("0")), levelBuffer[i]);
+			ZPlayerPrefs.SetInt("level_" + i.ToString("0"), levelBuffer[i]);
 		}
 		// The bound is inclusive, so charBuffer needs lastPlayer + 1 entries: 11 when lastPlayer
 		// is 10.
 		for (int j = 0; j <= lastPlayer; j++)
 		{
-			ZPlayerPrefs.SetBool(RuntimeServices.op_Addition("character_", j.ToString("0")), charBuffer[j]);
+			ZPlayerPrefs.SetBool("character_" + j.ToString("0"), charBuffer[j]);
 		}
 		for (int k = 0; k < collectItems.Count; k++)
 		{
@@ -393,9 +393,9 @@ public class MainVars : MonoBehaviour
 
 	public static void dataLoad()
 	{
-		bool flag = false;
-		int num = 0;
-		bool flag2 = false;
+		bool rewardDateReset = false;
+		int levelValue = 0;
+		bool charUnlocked = false;
 		// Defaults are set first, so any key missing from storage keeps its default.
 		levelBuffer.Clear();
 		charBuffer.Clear();
@@ -466,7 +466,7 @@ public class MainVars : MonoBehaviour
 		else
 		{
 			Rewards.setDailyReward();
-			flag = true;
+			rewardDateReset = true;
 		}
 		if (ZPlayerPrefs.HasKey("week_reward"))
 		{
@@ -475,37 +475,37 @@ public class MainVars : MonoBehaviour
 		else
 		{
 			Rewards.setWeekReward(tReset: true);
-			flag = true;
+			rewardDateReset = true;
 		}
-		for (int i = 0; i < 100; i++)
+		for (int i = 0; i < lastLevel; i++)
 		{
-			num = 0;
-			if (ZPlayerPrefs.HasKey(RuntimeServices.op_Addition("level_", i.ToString("0"))))
+			levelValue = 0;
+			if (ZPlayerPrefs.HasKey("level_" + i.ToString("0")))
 			{
-				num = ZPlayerPrefs.GetInt(RuntimeServices.op_Addition("level_", i.ToString("0")));
+				levelValue = ZPlayerPrefs.GetInt("level_" + i.ToString("0"));
 			}
-			levelBuffer.Add(num);
+			levelBuffer.Add(levelValue);
 		}
 		for (int j = 0; j <= lastPlayer; j++)
 		{
-			flag2 = false;
-			if (ZPlayerPrefs.HasKey(RuntimeServices.op_Addition("character_", j.ToString("0"))))
+			charUnlocked = false;
+			if (ZPlayerPrefs.HasKey("character_" + j.ToString("0")))
 			{
-				flag2 = ZPlayerPrefs.GetBool(RuntimeServices.op_Addition("character_", j.ToString("0")));
+				charUnlocked = ZPlayerPrefs.GetBool("character_" + j.ToString("0"));
 			}
 			// Character 0 is always unlocked, whatever is stored.
 			if (j == 0)
 			{
-				flag2 = true;
+				charUnlocked = true;
 			}
-			charBuffer.Add(flag2);
+			charBuffer.Add(charUnlocked);
 		}
 		for (int k = 0; k < collectItems.Count; k++)
 		{
 			collectItems[k].loadItem();
 		}
 		// A regenerated reward date is written back locally, so the next load finds the key.
-		if (flag)
+		if (rewardDateReset)
 		{
 			dataSave(cloudSend: false);
 		}
@@ -532,222 +532,220 @@ public class MainVars : MonoBehaviour
 
 	public static void saveScore()
 	{
-		int num = 0;
-		for (int i = 0; i < 100; i++)
+		int fullLevels = 0;
+		for (int i = 0; i < lastLevel; i++)
 		{
 			// Counts the levels whose stored value equals 3 and uploads that count.
 			if (levelBuffer[i] == 3)
 			{
-				num++;
+				fullLevels++;
 			}
 		}
-		CloudStore.saveScore(num);
+		CloudStore.saveScore(fullLevels);
 	}
 
 	public static string getObjectName(int sceneObj, int sceneParameter)
 	{
-		string text = string.Empty;
-		int num = sceneObj;
-		if (num == 0)
+		string objectName = string.Empty;
+		if (sceneObj == 0)
 		{
 			// There are 16 rows, and colorScheme picks one. The default of -1 must be replaced
 			// with 0 to 15 before this runs, or the indexer throws. sceneParameter picks a
 			// position 0 to 3; scheme 1 with parameter 0 gives "Ball1".
-			List<SchemeData> list = new List<SchemeData>();
-			list.Add(new SchemeData(new int[4]
+			List<SchemeData> schemeList = new List<SchemeData>();
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				0,
 				1,
 				2,
 				3
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				1,
 				2,
 				3,
 				0
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				2,
 				3,
 				0,
 				1
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				3,
 				0,
 				1,
 				2
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				0,
 				2,
 				3,
 				1
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				1,
 				3,
 				0,
 				2
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				2,
 				0,
 				1,
 				3
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				3,
 				1,
 				2,
 				0
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				0,
 				1,
 				3,
 				2
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				1,
 				2,
 				0,
 				3
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				2,
 				3,
 				1,
 				0
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				3,
 				0,
 				2,
 				1
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				1,
 				2,
 				3,
 				0
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				2,
 				3,
 				0,
 				1
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				3,
 				0,
 				1,
 				2
 			}));
-			list.Add(new SchemeData(new int[4]
+			schemeList.Add(new SchemeData(new int[4]
 			{
 				0,
 				1,
 				2,
 				3
 			}));
-			text = RuntimeServices.op_Addition("Ball", list[colorScheme].colorIndex[sceneParameter].ToString("0"));
+			objectName = "Ball" + schemeList[colorScheme].colorIndex[sceneParameter].ToString("0");
 		}
-		else if (num == 1)
+		else if (sceneObj == 1)
 		{
-			text = "Spike0";
+			objectName = "Spike0";
 		}
-		else if (num == 2)
+		else if (sceneObj == 2)
 		{
-			text = "Spike1";
+			objectName = "Spike1";
 		}
-		else if (num == 3)
+		else if (sceneObj == 3)
 		{
-			text = RuntimeServices.op_Addition("Donut", sceneParameter.ToString("0"));
+			objectName = "Donut" + sceneParameter.ToString("0");
 		}
-		else if (num == 4)
+		else if (sceneObj == 4)
 		{
-			text = "Star";
+			objectName = "Star";
 		}
-		else if (num == 5)
+		else if (sceneObj == 5)
 		{
-			text = "PowerUp";
+			objectName = "PowerUp";
 		}
-		else if (num == 6)
+		else if (sceneObj == 6)
 		{
-			text = "Transformer";
+			objectName = "Transformer";
 		}
-		else if (num == 7)
+		else if (sceneObj == 7)
 		{
-			text = "Poison";
+			objectName = "Poison";
 		}
-		else if (num == 8)
+		else if (sceneObj == 8)
 		{
-			text = "TimeUp";
+			objectName = "TimeUp";
 		}
-		else if (num == 9)
+		else if (sceneObj == 9)
 		{
-			text = "BoardFill";
+			objectName = "BoardFill";
 		}
-		else if (num == 10)
+		else if (sceneObj == 10)
 		{
-			text = "Fire";
+			objectName = "Fire";
 		}
-		else if (num == 11)
+		else if (sceneObj == 11)
 		{
-			List<int> list2 = new List<int>();
+			List<int> enemyList = new List<int>();
 			int index = 0;
 			// Enemies 0 to lastEnemy are candidates, excluding the current player's index.
 			for (int i = 0; i <= lastEnemy; i++)
 			{
 				if (i != playerIndex)
 				{
-					list2.Add(i);
+					enemyList.Add(i);
 				}
 			}
-			index = UnityEngine.Random.Range(0, list2.Count);
-			if (index >= list2.Count)
+			index = UnityEngine.Random.Range(0, enemyList.Count);
+			if (index >= enemyList.Count)
 			{
-				index = list2.Count - 1;
+				index = enemyList.Count - 1;
 			}
-			text = RuntimeServices.op_Addition("Enemy", list2[index].ToString("0"));
+			objectName = "Enemy" + enemyList[index].ToString("0");
 		}
-		else if (num == 12)
+		else if (sceneObj == 12)
 		{
-			text = "Bonus0";
+			objectName = "Bonus0";
 		}
-		else if (num == 13)
+		else if (sceneObj == 13)
 		{
-			text = "Bonus1";
+			objectName = "Bonus1";
 		}
-		return text;
+		return objectName;
 	}
 
 	public static string languageString(string engText, string porText, string espText)
 	{
 		// Any lngCode other than 1 or 2 gives the English text.
 		string result = engText;
-		int num = lngCode;
-		if (num == 1)
+		if (lngCode == 1)
 		{
 			result = porText;
 		}
-		else if (num == 2)
+		else if (lngCode == 2)
 		{
 			result = espText;
 		}

@@ -130,7 +130,7 @@ public class ZPlayerPrefs : MonoBehaviour
 				{
 					tChar -= 256;
 				}
-				tText = RuntimeServices.op_Addition(tText, char.ToString((char)tChar));
+				tText += char.ToString((char)tChar);
 				tKeyPos++;
 				if (tKeyPos >= tKey.Length)
 				{
@@ -164,7 +164,7 @@ public class ZPlayerPrefs : MonoBehaviour
 				{
 					tChar += 256;
 				}
-				tText = RuntimeServices.op_Addition(tText, char.ToString((char)tChar));
+				tText += char.ToString((char)tChar);
 				tKeyPos++;
 				if (tKeyPos >= tKey.Length)
 				{

@@ -5,3 +5,4 @@ namespace UnityEngine.Events { }
 namespace UnityEngine.Networking { }
 namespace UnityEngine.SocialPlatforms { }
 namespace UnityScript.Lang { }
+namespace Boo.Lang.Runtime { }

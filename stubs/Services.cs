@@ -1,7 +1,7 @@
 // Stand-ins for the outside services the scripts call: sign-in and leaderboards (Social), the
-// saved-games client (GooglePlayGames), the Facebook SDK, the cross-platform input axes, the
-// unbiased clock and the Boo runtime's string addition. Sign-in always succeeds here; the one
-// saved-game slot is kept in a file beside the player prefs file.
+// saved-games client (GooglePlayGames), the Facebook SDK, the cross-platform input axes and the
+// unbiased clock. Sign-in always succeeds here; the one saved-game slot is kept in a file beside
+// the player prefs file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -171,12 +171,4 @@ public class UnbiasedTime
 {
     public static UnbiasedTime Instance { get; } = new UnbiasedTime();
     public DateTime Now() => DateTime.Now;
-}
-
-namespace Boo.Lang.Runtime
-{
-    public static class RuntimeServices
-    {
-        public static string op_Addition(string left, string right) => left + right;
-    }
 }
