@@ -1,8 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using UnityEngine.Networking;
+using Facebook.Unity;
+using UnityScript.Lang;
 using Boo.Lang.Runtime;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using UnityEngine;
 
 /// <summary>
 /// Holds the game-wide state in static fields. Only dataLoad, dataReset and clearScene reset it in
