@@ -1,37 +1,37 @@
 [System.Serializable()]
 public class MainMenuControl : UnityEngine.MonoBehaviour {
-    public UnityEngine.UI.Text[] languageText = default(UnityEngine.UI.Text[]);
-    public UnityEngine.UI.Text annunciatorText = default(UnityEngine.UI.Text);
-    public SelectLevelWindowControl wndLevel = default(SelectLevelWindowControl);
-    public WindowControl wndLives = default(WindowControl);
-    public WindowControl wndLivePurchase = default(WindowControl);
-    public WindowControl wndDaily = default(WindowControl);
-    public WindowControl wndWeek = default(WindowControl);
-    public WindowControl wndAnnun = default(WindowControl);
-    public PlayerWindowControl wndPlayer = default(PlayerWindowControl);
-    public SettingsWindowControl wndSettings = default(SettingsWindowControl);
-    public WarningWindowControl wndWarning = default(WarningWindowControl);
-    public UnityEngine.UI.Text wndLivesTimer = default(UnityEngine.UI.Text);
-    public UnityEngine.UI.Text wndLivesPrice = default(UnityEngine.UI.Text);
-    public UnityEngine.Purchasing.IAPButton wndLivesProduct = default(UnityEngine.Purchasing.IAPButton);
-    public UnityEngine.UI.Button[] keyList = default(UnityEngine.UI.Button[]);
-    public UnityEngine.AudioSource sndMusic = default(UnityEngine.AudioSource);
-    public UnityEngine.Animator fadeAnimation = default(UnityEngine.Animator);
-    public UnityEngine.EventSystems.EventSystem eventSystem = default(UnityEngine.EventSystems.EventSystem);
+    public UnityEngine.UI.Text[] languageText;
+    public UnityEngine.UI.Text annunciatorText;
+    public SelectLevelWindowControl wndLevel;
+    public WindowControl wndLives;
+    public WindowControl wndLivePurchase;
+    public WindowControl wndDaily;
+    public WindowControl wndWeek;
+    public WindowControl wndAnnun;
+    public PlayerWindowControl wndPlayer;
+    public SettingsWindowControl wndSettings;
+    public WarningWindowControl wndWarning;
+    public UnityEngine.UI.Text wndLivesTimer;
+    public UnityEngine.UI.Text wndLivesPrice;
+    public UnityEngine.Purchasing.IAPButton wndLivesProduct;
+    public UnityEngine.UI.Button[] keyList;
+    public UnityEngine.AudioSource sndMusic;
+    public UnityEngine.Animator fadeAnimation;
+    public UnityEngine.EventSystems.EventSystem eventSystem;
     private bool isInit = true;
     private bool isFaded = true;
-    private UnityEngine.AsyncOperation async = default(UnityEngine.AsyncOperation);
-    private float timeCounter = default(float);
-    private int controlCode = default(int);
-    private int exitCode = default(int);
-    private bool keyEnabled = default(bool);
-    private float musicVolume = default(float);
-    private float musicVolumeTarget = default(float);
+    private UnityEngine.AsyncOperation async;
+    private float timeCounter;
+    private int controlCode;
+    private int exitCode;
+    private bool keyEnabled;
+    private float musicVolume;
+    private float musicVolumeTarget;
     private bool livesOffer = true;
     public virtual void Start() {
         UnityEngine.Time.timeScale = 1;
         UnityEngine.Application.targetFrameRate = 30;
-        UnityEngine.Screen.sleepTimeout = -1;
+        UnityEngine.Screen.sleepTimeout = UnityEngine.SleepTimeout.NeverSleep;
         UnityEngine.Resources.UnloadUnusedAssets();
     }
     public virtual void Update() {
@@ -51,7 +51,7 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
         // counter is clamped to exactly 0.
         if (0 < this.timeCounter) {
             this.timeCounter -= UnityEngine.Time.deltaTime;
-            if (!(0 < this.timeCounter)) {
+            if (this.timeCounter <= 0) {
                 this.timeCounter = 0;
             }
             this.setMusic();
@@ -166,10 +166,10 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
                                     // value above 1 takes the plural wording, 1 takes the
                                     // singular.
                                     if (1 < Rewards.weekRewardCheck) {
-                                        this.annunciatorText.text = MainVars.languageString((((("PLAY JELLY MESS FOR MORE " + Rewards.weekRewardCheck.ToString("0")) + " CONSECUTIVE DAYS TO GET YOUR WEEKLY REWARD")) as string), (((("JOGUE JELLY MESS POR MAIS " + Rewards.weekRewardCheck.ToString("0")) + " DIAS CONSECUTIVOS E GANHE SUA RECOMPENSA SEMANAL")) as string), (((("JUEGUE JELLY MESS POR MÁS " + Rewards.weekRewardCheck.ToString("0")) + " DIAS CONSECUTIVOS Y GANA TU RECOMPENSA SEMANAL")) as string));
+                                        this.annunciatorText.text = MainVars.languageString("PLAY JELLY MESS FOR MORE " + Rewards.weekRewardCheck.ToString("0") + " CONSECUTIVE DAYS TO GET YOUR WEEKLY REWARD", "JOGUE JELLY MESS POR MAIS " + Rewards.weekRewardCheck.ToString("0") + " DIAS CONSECUTIVOS E GANHE SUA RECOMPENSA SEMANAL", "JUEGUE JELLY MESS POR MÁS " + Rewards.weekRewardCheck.ToString("0") + " DIAS CONSECUTIVOS Y GANA TU RECOMPENSA SEMANAL");
                                     }
                                     else {
-                                        this.annunciatorText.text = MainVars.languageString((((("PLAY JELLY MESS FOR MORE " + Rewards.weekRewardCheck.ToString("0")) + " CONSECUTIVE DAY TO GET YOUR WEEKLY REWARD")) as string), (((("JOGUE JELLY MESS POR MAIS " + Rewards.weekRewardCheck.ToString("0")) + " DIA CONSECUTIVO E GANHE SUA RECOMPENSA SEMANAL")) as string), (((("JUEGUE JELLY MESS POR MÁS " + Rewards.weekRewardCheck.ToString("0")) + " DIA CONSECUTIVO Y GANA TU RECOMPENSA SEMANAL")) as string));
+                                        this.annunciatorText.text = MainVars.languageString("PLAY JELLY MESS FOR MORE " + Rewards.weekRewardCheck.ToString("0") + " CONSECUTIVE DAY TO GET YOUR WEEKLY REWARD", "JOGUE JELLY MESS POR MAIS " + Rewards.weekRewardCheck.ToString("0") + " DIA CONSECUTIVO E GANHE SUA RECOMPENSA SEMANAL", "JUEGUE JELLY MESS POR MÁS " + Rewards.weekRewardCheck.ToString("0") + " DIA CONSECUTIVO Y GANA TU RECOMPENSA SEMANAL");
                                     }
                                     this.wndAnnun.windowOpen();
                                     this.controlCode = 97;
@@ -232,31 +232,31 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
     /// to true. dataType 0 asks about a cloud restore and any other value asks about a reset.
     /// </summary>
     public virtual void setWindowWarning(int dataType) {
-        int value = dataType;
-        string value2 = System.String.Empty;
+        int warningCode = dataType;
+        string warningText = System.String.Empty;
         if (!this.keyEnabled) {
             this.keyEnabled = true;
             this.timeCounter = 0;
             this.closeWindows();
             this.closeKeys();
             if (0 == dataType) {
-                value = 2;
+                warningCode = 2;
                 // A restore is offered only when the stored buffer is longer than 14 characters;
                 // otherwise the window opens with type 2, which shows that there is no data.
                 if (ZPlayerPrefs.HasDecryptedKey("jmsbuffer") && 14 < ZPlayerPrefs.GetStringKey("jmsbuffer").Length) {
-                    value = 0;
+                    warningCode = 0;
                 }
-                if (0 == value) {
-                    value2 = MainVars.languageString("DO YOU WANT TO RESTORE CLOUD DATA?", "DESEJA RESTAURAR OS DADOS DA NUVEM?", "¿DESEA RESTAURAR LOS DATOS DE LA NUBE?");
+                if (0 == warningCode) {
+                    warningText = MainVars.languageString("DO YOU WANT TO RESTORE CLOUD DATA?", "DESEJA RESTAURAR OS DADOS DA NUVEM?", "¿DESEA RESTAURAR LOS DATOS DE LA NUBE?");
                 }
                 else {
-                    value2 = MainVars.languageString("THERE ARE NO DATA TO RESTORE", "NÃO HÁ DADOS PARA RESTAURAR", "NO HAY DATOS PARA RESTAURAR");
+                    warningText = MainVars.languageString("THERE ARE NO DATA TO RESTORE", "NÃO HÁ DADOS PARA RESTAURAR", "NO HAY DATOS PARA RESTAURAR");
                 }
             }
             else {
-                value2 = MainVars.languageString("DO YOU WANT TO RESET GAME PROGRESS?", "DESEJA REINICIAR O JOGO?", "¿DESEA REINICIAR EL JUEGO?");
+                warningText = MainVars.languageString("DO YOU WANT TO RESET GAME PROGRESS?", "DESEJA REINICIAR O JOGO?", "¿DESEA REINICIAR EL JUEGO?");
             }
-            this.wndWarning.windowOpen(value, value2);
+            this.wndWarning.windowOpen(warningCode, warningText);
             this.controlCode = 97;
         }
     }
@@ -433,31 +433,25 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
     }
     private void closeKeys() {
         this.setFirstNull();
-        {
-            int i = 0;
-            for (int i_1 = this.keyList.Length; i < i_1; ++i) {
-                this.keyList[i].interactable = false;
-            }
+        for (int i = 0; i < this.keyList.Length; i++) {
+            this.keyList[i].interactable = false;
         }
     }
     private void openKeys() {
-        {
-            int i = 0;
-            for (int i_1 = this.keyList.Length; i < i_1; ++i) {
-                // Button index 1 is the continue button; it is enabled only when a valid saved
-                // game exists.
-                if (1 == i) {
-                    this.keyList[i].interactable = this.havePreviousGame();
-                }
-                else {
-                    this.keyList[i].interactable = true;
-                }
-                // The highlighted sprite is cleared on every button, so no button keeps a
-                // highlighted look.
-                UnityEngine.UI.SpriteState spriteStateRef = this.keyList[i].spriteState;
-                spriteStateRef.highlightedSprite = null;
-                this.keyList[i].spriteState = spriteStateRef;
+        for (int i = 0; i < this.keyList.Length; i++) {
+            // Button index 1 is the continue button; it is enabled only when a valid saved
+            // game exists.
+            if (1 == i) {
+                this.keyList[i].interactable = this.havePreviousGame();
             }
+            else {
+                this.keyList[i].interactable = true;
+            }
+            // The highlighted sprite is cleared on every button, so no button keeps a
+            // highlighted look.
+            UnityEngine.UI.SpriteState spriteStateRef = this.keyList[i].spriteState;
+            spriteStateRef.highlightedSprite = null;
+            this.keyList[i].spriteState = spriteStateRef;
         }
     }
     /// <summary>
@@ -470,9 +464,9 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
         if (result) {
             string str = ZPlayerPrefs.GetString("last_game");
             if (40 < str.Length) {
-                int initialLevel = (int)System.Int32.Parse(str.Substring(0, 2));
+                int initialLevel = System.Int32.Parse(str.Substring(0, 2));
                 str = str.Substring(2);
-                int playerLevel = (int)System.Int32.Parse(str.Substring(0, 4));
+                int playerLevel = System.Int32.Parse(str.Substring(0, 4));
                 str = str.Substring(4);
                 str = str.Substring(2);
                 str = str.Substring(2);
@@ -483,14 +477,14 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
                 str = str.Substring(2);
                 str = str.Substring(2);
                 str = str.Substring(2);
-                int gameColums = (int)System.Int32.Parse(str.Substring(0, 2));
+                int gameColums = System.Int32.Parse(str.Substring(0, 2));
                 str = str.Substring(2);
-                int gameRows = (int)System.Int32.Parse(str.Substring(0, 2));
+                int gameRows = System.Int32.Parse(str.Substring(0, 2));
                 str = str.Substring(2);
                 // The rest of the string must hold 5 characters per grid cell; for example, 10
                 // columns by 12 rows gives 600 characters.
-                int markLimit = gameColums * gameRows * 5;
-                if (markLimit != str.Length || playerLevel > MainVars.gameLevel) {
+                int gridLength = gameColums * gameRows * 5;
+                if (gridLength != str.Length || playerLevel > MainVars.gameLevel) {
                     result = false;
                 }
             }
@@ -498,7 +492,7 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
                 result = false;
             }
         }
-        return (bool)result;
+        return result;
     }
     private void setFirst() {
     }
@@ -506,7 +500,7 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
     }
     public virtual void setLanguage(bool imageSet) {
         if (imageSet) {
-            UnityEngine.Sprite tmpImage = FileManager.spriteLoad(("player" + MainVars.playerIndex.ToString("0")));
+            UnityEngine.Sprite tmpImage = FileManager.spriteLoad("player" + MainVars.playerIndex.ToString("0"));
             this.wndDaily.setSmallImage(tmpImage);
             this.wndWeek.setSmallImage(tmpImage);
             this.wndLivePurchase.setImage(tmpImage);
@@ -555,10 +549,10 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
         if (null != this.sndMusic) {
             if (this.musicVolume < this.musicVolumeTarget) {
                 this.musicVolume += UnityEngine.Time.deltaTime * 0.5f;
-                if (!(this.musicVolume <= this.musicVolumeTarget)) {
-                    this.musicVolume = (float)this.musicVolumeTarget;
+                if (this.musicVolume > this.musicVolumeTarget) {
+                    this.musicVolume = this.musicVolumeTarget;
                 }
-                this.sndMusic.volume = (float)(this.musicVolume * MainVars.musicVolume);
+                this.sndMusic.volume = this.musicVolume * MainVars.musicVolume;
                 if (!this.sndMusic.isPlaying) {
                     this.sndMusic.Play();
                 }
@@ -566,11 +560,11 @@ public class MainMenuControl : UnityEngine.MonoBehaviour {
             else {
                 if ((this.musicVolume > this.musicVolumeTarget)) {
                     this.musicVolume -= UnityEngine.Time.deltaTime * 0.5f;
-                    if (!(this.musicVolume >= this.musicVolumeTarget)) {
-                        this.musicVolume = (float)this.musicVolumeTarget;
+                    if (this.musicVolume < this.musicVolumeTarget) {
+                        this.musicVolume = this.musicVolumeTarget;
                         this.sndMusic.Stop();
                     }
-                    this.sndMusic.volume = (float)(this.musicVolume * MainVars.musicVolume);
+                    this.sndMusic.volume = this.musicVolume * MainVars.musicVolume;
                 }
             }
         }

@@ -66,12 +66,11 @@ public class SlotWindowControl : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		float starReward = ((float)3);
-		SlotWindowControl _this = this;
+		int starReward = 3;
 		if (this.isInit)
 		{
 			this.isInit = false;
-			_this.setKeys();
+			this.setKeys();
 		}
 		else
 		{
@@ -79,7 +78,7 @@ public class SlotWindowControl : UnityEngine.MonoBehaviour
 			// do not move while the window is hidden.
 			if (this.restarted)
 			{
-				if ((((UnityEngine.Component)this.transform.Find("Window")).gameObject).activeSelf)
+				if (this.transform.Find("Window").gameObject.activeSelf)
 				{
 					this.restarted = false;
 				}
@@ -91,9 +90,9 @@ public class SlotWindowControl : UnityEngine.MonoBehaviour
 					if (this.stopCommand)
 					{
 						this.stopTime -= UnityEngine.Time.deltaTime;
-						if (!(this.stopTime > ((float)0)))
+						if (this.stopTime <= 0f)
 						{
-							this.stopTime = ((float)0);
+							this.stopTime = 0f;
 							if (this.stopIndex < 5)
 							{
 								if (this.stopIndex < 3)
@@ -101,8 +100,8 @@ public class SlotWindowControl : UnityEngine.MonoBehaviour
 									// slotSound[0] is the spin loop, slotSound[1..3] are per-reel
 									// stop sounds and slotSound[4] is the win sound, so the array
 									// needs five entries.
-									this.stopped[(int)this.stopIndex] = true;
-									this.slotEffect[(int)this.stopIndex].SetTrigger("Fire");
+									this.stopped[this.stopIndex] = true;
+									this.slotEffect[this.stopIndex].SetTrigger("Fire");
 									if (this.slotSound[this.stopIndex + 1] != null)
 									{
 										this.slotSound[this.stopIndex + 1].Play();
@@ -119,7 +118,7 @@ public class SlotWindowControl : UnityEngine.MonoBehaviour
 								this.stopIndex++;
 								if (this.stopIndex < 3)
 								{
-									this.stopTime = UnityEngine.Random.Range(0.200000f, 0.500000f);
+									this.stopTime = UnityEngine.Random.Range(0.2f, 0.5f);
 								}
 								else
 								{
@@ -129,7 +128,7 @@ public class SlotWindowControl : UnityEngine.MonoBehaviour
 										{
 											this.slotElectric.SetActive(true);
 										}
-										this.stopTime = ((float)1);
+										this.stopTime = 1f;
 									}
 									else
 									{
@@ -167,7 +166,7 @@ public class SlotWindowControl : UnityEngine.MonoBehaviour
 															{
 																// No scoreChange or dataSave here, unlike the other
 																// prizes.
-																MainVars.starsAdd((int)starReward);
+																MainVars.starsAdd(starReward);
 															}
 															else
 															{
@@ -195,18 +194,18 @@ public class SlotWindowControl : UnityEngine.MonoBehaviour
 						{
 							// A stopped reel snaps to row endPosition, 120 units per row from 32;
 							// row 2 sits at y = 272.
-							this.slotLine[i].anchoredPosition = (new UnityEngine.Vector3((float)this.slotX[i], ((float)((((float)32) + (((float)this.endPosition[i]) * ((float)120))))), ((float)0)));
+							this.slotLine[i].anchoredPosition = new UnityEngine.Vector3(this.slotX[i], 32 + this.endPosition[i] * 120, 0f);
 						}
 						else
 						{
 							// Reels scroll downward at slotSpeed units per second and wrap by 600
 							// (five rows of 120) so the strip loops.
-							this.slotY[i] = (int)((((float)this.slotY[i]) - (UnityEngine.Time.deltaTime * this.slotSpeed[i])));
+							this.slotY[i] = (int)(this.slotY[i] - UnityEngine.Time.deltaTime * this.slotSpeed[i]);
 							if (this.slotY[i] < 32)
 							{
 								this.slotY[i] = this.slotY[i] + 600;
 							}
-							this.slotLine[i].anchoredPosition = (new UnityEngine.Vector3((float)this.slotX[i], (float)this.slotY[i], ((float)0)));
+							this.slotLine[i].anchoredPosition = new UnityEngine.Vector3(this.slotX[i], this.slotY[i], 0f);
 						}
 					}
 				}
@@ -327,7 +326,7 @@ public class SlotWindowControl : UnityEngine.MonoBehaviour
 		// Disabling the button prevents a second slotStop from re-rolling mid-sequence.
 		this.slotButton.interactable = false;
 		this.stopCommand = true;
-		this.stopTime = UnityEngine.Random.Range(0.200000f, 0.500000f);
+		this.stopTime = UnityEngine.Random.Range(0.2f, 0.5f);
 	}
 
 	public virtual void setImage(UnityEngine.Sprite tImage)

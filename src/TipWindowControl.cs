@@ -29,7 +29,7 @@ public class TipWindowControl : UnityEngine.MonoBehaviour
 		{
 			if (this.restarted)
 			{
-				if ((((UnityEngine.Component)this.transform.Find("Window")).gameObject).activeSelf)
+				if (this.transform.Find("Window").gameObject.activeSelf)
 				{
 					this.restarted = false;
 				}

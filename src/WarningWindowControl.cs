@@ -30,44 +30,42 @@ public class WarningWindowControl : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		WarningWindowControl _this = this;
 		if (this.isInit)
 		{
 			this.isInit = false;
-			_this.setKeys();
+			this.setKeys();
 		}
 		else
 		{
 			if (this.restarted)
 			{
 				// Buttons are toggled only once the window object is active after opening.
-				if ((((UnityEngine.Component)this.transform.Find("Window")).gameObject).activeSelf)
+				if (this.transform.Find("Window").gameObject.activeSelf)
 				{
 					this.restarted = false;
-					int layoutNum = this.returnCode;
-					// Layouts 0 and 1 show keys 0 and 2, layout 2 shows only key 1; other codes
-					// keep the previous layout.
-					if (layoutNum == 0)
+					// Codes 0 and 1 show keys 0 and 2, code 2 shows only key 1; other codes keep
+					// the previous layout.
+					if (this.returnCode == 0)
 					{
-						((UnityEngine.Component)this.keyList[0]).gameObject.SetActive(true);
-						((UnityEngine.Component)this.keyList[1]).gameObject.SetActive(false);
-						((UnityEngine.Component)this.keyList[2]).gameObject.SetActive(true);
+						this.keyList[0].gameObject.SetActive(true);
+						this.keyList[1].gameObject.SetActive(false);
+						this.keyList[2].gameObject.SetActive(true);
 					}
 					else
 					{
-						if (layoutNum == 1)
+						if (this.returnCode == 1)
 						{
-							((UnityEngine.Component)this.keyList[0]).gameObject.SetActive(true);
-							((UnityEngine.Component)this.keyList[1]).gameObject.SetActive(false);
-							((UnityEngine.Component)this.keyList[2]).gameObject.SetActive(true);
+							this.keyList[0].gameObject.SetActive(true);
+							this.keyList[1].gameObject.SetActive(false);
+							this.keyList[2].gameObject.SetActive(true);
 						}
 						else
 						{
-							if (layoutNum == 2)
+							if (this.returnCode == 2)
 							{
-								((UnityEngine.Component)this.keyList[0]).gameObject.SetActive(false);
-								((UnityEngine.Component)this.keyList[1]).gameObject.SetActive(true);
-								((UnityEngine.Component)this.keyList[2]).gameObject.SetActive(false);
+								this.keyList[0].gameObject.SetActive(false);
+								this.keyList[1].gameObject.SetActive(true);
+								this.keyList[2].gameObject.SetActive(false);
 							}
 						}
 					}

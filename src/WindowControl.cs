@@ -40,17 +40,16 @@ public class WindowControl : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		WindowControl _this = this;
 		if (this.isInit)
 		{
 			this.isInit = false;
-			_this.setKeys();
+			this.setKeys();
 		}
 		else
 		{
 			if (this.restarted)
 			{
-				if ((((UnityEngine.Component)this.transform.Find("Window")).gameObject).activeSelf)
+				if (this.transform.Find("Window").gameObject.activeSelf)
 				{
 					this.restarted = false;
 					if (this.rewardAnim != null)
@@ -59,7 +58,7 @@ public class WindowControl : UnityEngine.MonoBehaviour
 					}
 					// Buttons are re-enabled on every open, undoing a purchaseStart left over from
 					// a previous showing.
-					_this.enableKeys(true);
+					this.enableKeys(true);
 				}
 			}
 		}
@@ -108,14 +107,12 @@ public class WindowControl : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void purchaseStart()
 	{
-		WindowControl _this = this;
-		_this.enableKeys(false);
+		this.enableKeys(false);
 	}
 
 	public virtual void purchaseFail()
 	{
-		WindowControl _this = this;
-		_this.enableKeys(true);
+		this.enableKeys(true);
 	}
 
 	private void enableKeys(bool keyStatus)

@@ -54,7 +54,7 @@ public class WindowLevelControl : UnityEngine.MonoBehaviour
 		{
 			if (this.restarted)
 			{
-				if ((((UnityEngine.Component)this.transform.Find("Window")).gameObject).activeSelf)
+				if (this.transform.Find("Window").gameObject.activeSelf)
 				{
 					this.restarted = false;
 				}
@@ -63,13 +63,12 @@ public class WindowLevelControl : UnityEngine.MonoBehaviour
 			{
 				// starTime above zero drives the reveal: 1 s before the first star, then 0.2 s
 				// apart; 0 ends it.
-				if (!(this.starTime <= ((float)0)))
+				if (this.starTime > 0f)
 				{
 					this.starTime -= UnityEngine.Time.deltaTime;
-					if (!(this.starTime > ((float)0)))
+					if (this.starTime <= 0f)
 					{
-						int layoutNum = this.starIndex;
-						if (layoutNum == 0)
+						if (this.starIndex == 0)
 						{
 							// A star is only shown if starQty reaches it, but the index still
 							// advances so the sequence always finishes.
@@ -78,31 +77,31 @@ public class WindowLevelControl : UnityEngine.MonoBehaviour
 								this.star1.SetActive(true);
 								this.star1anim.SetTrigger("Fire");
 							}
-							this.starTime = 0.200000f;
+							this.starTime = 0.2f;
 							this.starIndex++;
 						}
 						else
 						{
-							if (layoutNum == 1)
+							if (this.starIndex == 1)
 							{
 								if (this.starQty > 1)
 								{
 									this.star2.SetActive(true);
 									this.star2anim.SetTrigger("Fire");
 								}
-								this.starTime = 0.200000f;
+								this.starTime = 0.2f;
 								this.starIndex++;
 							}
 							else
 							{
-								if (layoutNum == 2)
+								if (this.starIndex == 2)
 								{
 									if (this.starQty > 2)
 									{
 										this.star3.SetActive(true);
 										this.star3anim.SetTrigger("Fire");
 									}
-									this.starTime = ((float)0);
+									this.starTime = 0f;
 									this.starIndex++;
 								}
 							}
@@ -115,7 +114,6 @@ public class WindowLevelControl : UnityEngine.MonoBehaviour
 
 	public virtual void windowOpen()
 	{
-		WindowLevelControl _this = this;
 		if (!this.windowStatus)
 		{
 			// levelNum is the level just finished; when playerLevel is 1 it falls back to
@@ -136,7 +134,7 @@ public class WindowLevelControl : UnityEngine.MonoBehaviour
 			this.starQty = MainVars.levelStars - MainVars.levelMaxStars;
 			this.livesText.text = MainVars.playerLives.ToString("0");
 			this.donutsText.text = MainVars.playerDonuts.ToString("0");
-			this.timeText.text = _this.stringTime(MainVars.levelTime);
+			this.timeText.text = this.stringTime(MainVars.levelTime);
 			this.playerIcon.sprite = FileManager.spriteLoad("player" + MainVars.playerIndex.ToString("0"));
 			if (this.starQty > 3)
 			{
@@ -148,7 +146,7 @@ public class WindowLevelControl : UnityEngine.MonoBehaviour
 			}
 			if (this.starQty > 0)
 			{
-				this.starTime = ((float)1);
+				this.starTime = 1f;
 			}
 			// Only an improved star count is stored and saved, so replaying cannot lower a level's
 			// record.

@@ -34,11 +34,10 @@ public class WindowStore : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		WindowStore _this = this;
 		if (this.isInit)
 		{
 			this.isInit = false;
-			_this.setKeys();
+			this.setKeys();
 		}
 		else
 		{
@@ -46,7 +45,7 @@ public class WindowStore : UnityEngine.MonoBehaviour
 			{
 				// The reward animator restarts only after the window becomes active, so each
 				// opening replays it from the start.
-				if ((((UnityEngine.Component)this.transform.Find("Window")).gameObject).activeSelf)
+				if (this.transform.Find("Window").gameObject.activeSelf)
 				{
 					this.restarted = false;
 					if (this.rewardAnim != null)
