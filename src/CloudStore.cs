@@ -43,8 +43,8 @@ public class CloudStore : MonoBehaviour
       // DateTime.ToBinary gives an Int64 whose text length varies and can include a minus sign, so
       // each date is stored with a 3-digit length prefix. A 19-digit value is written as "019"
       // followed by the digits.
-      int dateSize = (int)((dailyDate) as string).Length;
-      int weekSize = (int)((weekDate) as string).Length;
+      int dateSize = dailyDate.Length;
+      int weekSize = weekDate.Length;
       int playerC = MainVars.lastPlayer + 1;
 
       chSum = chSum + MainVars.gameLevel.ToString("0000");
@@ -78,7 +78,7 @@ public class CloudStore : MonoBehaviour
       if(ZPlayerPrefs.HasKey("last_game") == true)
       {
          string lastGame = ZPlayerPrefs.GetString("last_game");
-         int lastSize = (int)((lastGame) as string).Length;
+         int lastSize = lastGame.Length;
          // The last game text gets an 8-digit length prefix. A length of zero means there is no
          // last game.
          chSum = chSum + (lastSize.ToString("00000000") + lastGame);
@@ -100,7 +100,7 @@ public class CloudStore : MonoBehaviour
       int chSize = 0;
       int rSize = 0;
 
-      if(((((chSum) as string).Length) > 7) && ((chSum.Substring(0,7)) == "JMSDATA")
+      if((chSum.Length > 7) && ((chSum.Substring(0,7)) == "JMSDATA")
        && ((chSum.Substring(((chSum.Length)-7),7)) == "JMSDATA"))
       {
          chSum = chSum.Substring(7);
@@ -400,7 +400,7 @@ public class CloudStore : MonoBehaviour
          string chSum = System.Text.Encoding.ASCII.GetString(readedData);
          // Texts of 14 characters or fewer are dropped. The record's own two markers already make
          // 14 characters.
-         if(((chSum) as string).Length > 14)
+         if(chSum.Length > 14)
          {
             PlayerPrefs.SetString("jmsdata",chSum);
             // The data is only staged here; dataRestore applies it later.

@@ -90,7 +90,7 @@ public class HeaderData : MonoBehaviour
 			// is active for any value.
 			healthBarGreen.SetActive(MainVars.levelHealth > 50);
 			healthBarYellow.SetActive(MainVars.levelHealth > 10 && MainVars.levelHealth <= 50);
-			healthBarRed.SetActive(!(MainVars.levelHealth > 10));
+			healthBarRed.SetActive(MainVars.levelHealth <= 10);
 			
 			// The alarm flags make StartAlarm and StopAlarm fire only on a state change, not on
 			// every redraw.

@@ -86,7 +86,7 @@ public class Rewards : MonoBehaviour
 		// Must run before the timestamp is set, because the hours added come from the step just
 		// chosen.
 		dailyRewardTime = getNextReward();
-		dailyReward = UnbiasedTime.Instance.Now().AddHours((double)dailyRewardTime);
+		dailyReward = UnbiasedTime.Instance.Now().AddHours(dailyRewardTime);
 	}
 
 	public static void setWeekReward(bool tReset)
@@ -105,9 +105,9 @@ public class Rewards : MonoBehaviour
 		TimeSpan tDiff = dailyReward - UnbiasedTime.Instance.Now();
 		// Days are folded into hours, so waits past a day show as 36:00:00 and not 12:00:00; a
 		// passed deadline gives negative parts.
-		int tHour = (int)Mathf.Floor((float)(tDiff.Days * 24 + tDiff.Hours));
-		int tMinute = (int)Mathf.Floor((float)tDiff.Minutes);
-		int tSecond = (int)Mathf.Floor((float)tDiff.Seconds);
+		int tHour = tDiff.Days * 24 + tDiff.Hours;
+		int tMinute = tDiff.Minutes;
+		int tSecond = tDiff.Seconds;
 		tStr = string.Concat(tHour.ToString("00"), ":", tMinute.ToString("00"), ":", tSecond.ToString("00"));
 		return tStr;
 	}
@@ -118,7 +118,7 @@ public class Rewards : MonoBehaviour
 		TimeSpan tDiff = dailyReward - UnbiasedTime.Instance.Now();
 		// Remaining wait in fractional hours picks the price tier; over 48 hours falls back to the
 		// highest price.
-		float tHour = (float)tDiff.Days * 24f + (float)tDiff.Hours + (float)tDiff.Minutes / 60f + (float)tDiff.Seconds / 3600f;
+		float tHour = tDiff.Days * 24f + tDiff.Hours + tDiff.Minutes / 60f + tDiff.Seconds / 3600f;
 		if (tHour <= 12f)
 		{
 			tStr = "USD 0.99";
@@ -143,7 +143,7 @@ public class Rewards : MonoBehaviour
 		string tID = "lives_72h";
 		TimeSpan tDiff = dailyReward - UnbiasedTime.Instance.Now();
 		// Uses the same tiers as getPrice, so price text and store product stay matched.
-		float tHour = (float)tDiff.Days * 24f + (float)tDiff.Hours + (float)tDiff.Minutes / 60f + (float)tDiff.Seconds / 3600f;
+		float tHour = tDiff.Days * 24f + tDiff.Hours + tDiff.Minutes / 60f + tDiff.Seconds / 3600f;
 		if (tHour <= 12f)
 		{
 			tID = "lives_12h";
@@ -184,47 +184,38 @@ public class Rewards : MonoBehaviour
 	/// </summary>
 	private static int getNextReward()
 	{
-		float tReward = 2f;
-		float tReward1 = 4f;
-		float tReward2 = 8f;
-		float tReward3 = 12f;
-		float tReward4 = 24f;
-		float tReward5 = 36f;
-		float tReward6 = 48f;
-		float tReward7 = 72f;
 		int tVal = 72;
-		int tWeek = dailyRewardTime;
-		if (tWeek == 0)
+		if (dailyRewardTime == 0)
 		{
-			tVal = (int)tReward;
+			tVal = 2;
 		}
-		else if (tWeek == 2)
+		else if (dailyRewardTime == 2)
 		{
-			tVal = (int)tReward1;
+			tVal = 4;
 		}
-		else if (tWeek == 4)
+		else if (dailyRewardTime == 4)
 		{
-			tVal = (int)tReward2;
+			tVal = 8;
 		}
-		else if (tWeek == 8)
+		else if (dailyRewardTime == 8)
 		{
-			tVal = (int)tReward3;
+			tVal = 12;
 		}
-		else if (tWeek == 12)
+		else if (dailyRewardTime == 12)
 		{
-			tVal = (int)tReward4;
+			tVal = 24;
 		}
-		else if (tWeek == 24)
+		else if (dailyRewardTime == 24)
 		{
-			tVal = (int)tReward5;
+			tVal = 36;
 		}
-		else if (tWeek == 36)
+		else if (dailyRewardTime == 36)
 		{
-			tVal = (int)tReward6;
+			tVal = 48;
 		}
-		else if (tWeek == 48)
+		else if (dailyRewardTime == 48)
 		{
-			tVal = (int)tReward7;
+			tVal = 72;
 		}
 		return tVal;
 	}
@@ -235,36 +226,35 @@ public class Rewards : MonoBehaviour
 	public static int getCurrentDailyReward()
 	{
 		int tReward = 5;
-		int tWeek = dailyRewardTime;
-		if (tWeek == 0)
+		if (dailyRewardTime == 0)
 		{
 			tReward = 3;
 		}
-		else if (tWeek == 2)
+		else if (dailyRewardTime == 2)
 		{
 			tReward = 3;
 		}
-		else if (tWeek == 4)
+		else if (dailyRewardTime == 4)
 		{
 			tReward = 3;
 		}
-		else if (tWeek == 8)
+		else if (dailyRewardTime == 8)
 		{
 			tReward = 3;
 		}
-		else if (tWeek == 12)
+		else if (dailyRewardTime == 12)
 		{
 			tReward = 3;
 		}
-		else if (tWeek == 24)
+		else if (dailyRewardTime == 24)
 		{
 			tReward = 5;
 		}
-		else if (tWeek == 36)
+		else if (dailyRewardTime == 36)
 		{
 			tReward = 5;
 		}
-		else if (tWeek == 48)
+		else if (dailyRewardTime == 48)
 		{
 			tReward = 5;
 		}

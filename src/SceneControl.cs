@@ -540,7 +540,7 @@ public class SceneControl : MonoBehaviour
     {
         // Frames of 0.5 s or more are skipped whole, so one long hitch can't drain the level timer
         // or advance a chain.
-        if ((MainVars.gameStopped == false) && (!(Time.deltaTime >= 0.5f)))
+        if ((MainVars.gameStopped == false) && (Time.deltaTime < 0.5f))
         {
             // calcula o tempo do jogo no nível
 
@@ -1065,12 +1065,12 @@ public class SceneControl : MonoBehaviour
         {
             // Without tips, one pan runs from the board centre to the start cell. y is negated
             // because rows go downward; e.g. a 10x8 board with cellDrift 1 starts at (5, -4).
-            tipList.Add(new TipData(new Vector2(((float)MainVars.sceneX * 0.5f) * MainVars.cellDrift, (float)(0 - MainVars.sceneY) * 0.5f * MainVars.cellDrift), new Vector2((float)MainVars.startX * MainVars.cellDrift, (float)(0 - MainVars.startY) * MainVars.cellDrift), string.Empty));
+            tipList.Add(new TipData(new Vector2(MainVars.sceneX * 0.5f * MainVars.cellDrift, (0 - MainVars.sceneY) * 0.5f * MainVars.cellDrift), new Vector2(MainVars.startX * MainVars.cellDrift, (0 - MainVars.startY) * MainVars.cellDrift), string.Empty));
         }
         else
         {
             // The closing pan continues from where the last tip ended.
-            tipList.Add(new TipData(tipList[tipList.Count - 1].screenPositionEnd, new Vector2((float)MainVars.startX * MainVars.cellDrift, (float)(0 - MainVars.startY) * MainVars.cellDrift), string.Empty));
+            tipList.Add(new TipData(tipList[tipList.Count - 1].screenPositionEnd, new Vector2(MainVars.startX * MainVars.cellDrift, (0 - MainVars.startY) * MainVars.cellDrift), string.Empty));
         }
     }
 
@@ -1173,7 +1173,7 @@ public class SceneControl : MonoBehaviour
         // A resume gets one pan from the board centre to the player. startCameraSize equals
         // endCameraSize, so there is no zoom.
         tipList.Clear();
-        tipList.Add(new TipData(new Vector2(((float)MainVars.sceneX * 0.5f) * MainVars.cellDrift, (float)(0 - MainVars.sceneY) * 0.5f * MainVars.cellDrift), new Vector2((float)MainVars.startX * MainVars.cellDrift, (float)(0 - MainVars.startY) * MainVars.cellDrift), string.Empty));
+        tipList.Add(new TipData(new Vector2(MainVars.sceneX * 0.5f * MainVars.cellDrift, (0 - MainVars.sceneY) * 0.5f * MainVars.cellDrift), new Vector2(MainVars.startX * MainVars.cellDrift, (0 - MainVars.startY) * MainVars.cellDrift), string.Empty));
     }
 
     void saveLastGame()
@@ -1427,7 +1427,7 @@ public class SceneControl : MonoBehaviour
         {
             if ((MainVars.objectBuffer[i].objectControl != null) && (MainVars.objectBuffer[i].objectControl.objectFunction == 0))
             {
-                if (MainVars.objectBuffer[i].objectControl.isInRange(0, (int)MainVars.playerX, (int)MainVars.playerY, 3) == true)
+                if (MainVars.objectBuffer[i].objectControl.isInRange(0, MainVars.playerX, MainVars.playerY, 3) == true)
                 {
                     Vector3 tempVector = MainVars.objectBuffer[i].objectControl.getPosition();
                     int tempIndex = (int)((tempVector.y * MainVars.sceneX) + tempVector.x);
@@ -1450,15 +1450,15 @@ public class SceneControl : MonoBehaviour
 
         MainVars.enemyKill = false;
 
-        for (int j = (int)MainVars.playerY - RANGE; j <= (int)MainVars.playerY + RANGE; j++)
+        for (int j = MainVars.playerY - RANGE; j <= MainVars.playerY + RANGE; j++)
         {
-            for (int i = (int)MainVars.playerX - RANGE; i <= (int)MainVars.playerX + RANGE; i++)
+            for (int i = MainVars.playerX - RANGE; i <= MainVars.playerX + RANGE; i++)
             {
                 if ((i > 0) && (i < (MainVars.sceneX - 1)) && (j > 0) && (j < (MainVars.sceneY - 1)))
                 {
-                    if (((int)MainVars.playerX != i) || ((int)MainVars.playerY != j))
+                    if ((MainVars.playerX != i) || (MainVars.playerY != j))
                     {
-                        int tempIndex = (int)((j * MainVars.sceneX) + i);
+                        int tempIndex = (j * MainVars.sceneX) + i;
 
                         if (MainVars.sceneBuffer[tempIndex].objectIndex >= 0)
                         {
@@ -1493,15 +1493,15 @@ public class SceneControl : MonoBehaviour
 
         MainVars.boardFill = false;
 
-        for (int j = (int)MainVars.playerY - FILLRANGE; j <= (int)MainVars.playerY + FILLRANGE; j++)
+        for (int j = MainVars.playerY - FILLRANGE; j <= MainVars.playerY + FILLRANGE; j++)
         {
-            for (int i = (int)MainVars.playerX - FILLRANGE; i <= (int)MainVars.playerX + FILLRANGE; i++)
+            for (int i = MainVars.playerX - FILLRANGE; i <= MainVars.playerX + FILLRANGE; i++)
             {
                 if ((i > 0) && (i < (MainVars.sceneX - 1)) && (j > 0) && (j < (MainVars.sceneY - 1)))
                 {
-                    if (((int)MainVars.playerX != i) || ((int)MainVars.playerY != j))
+                    if ((MainVars.playerX != i) || (MainVars.playerY != j))
                     {
-                        int tempIndex = (int)((j * MainVars.sceneX) + i);
+                        int tempIndex = (j * MainVars.sceneX) + i;
 
                         if (MainVars.sceneBuffer[tempIndex].activateBlock() == true)
                         {
@@ -1589,7 +1589,7 @@ public class SceneControl : MonoBehaviour
         bool tipDoor = false;
 
         List<bool> tipGadgets = new List<bool>();
-        Vector2 tempStart = new Vector2(((float)MainVars.sceneX * 0.5f) * MainVars.cellDrift, (float)(0 - MainVars.sceneY) * 0.5f * MainVars.cellDrift);
+        Vector2 tempStart = new Vector2(MainVars.sceneX * 0.5f * MainVars.cellDrift, (0 - MainVars.sceneY) * 0.5f * MainVars.cellDrift);
         
         tipList.Clear();
 
@@ -1606,8 +1606,8 @@ public class SceneControl : MonoBehaviour
                 for (int k = 0; k < MainVars.sceneX; k++)
                 {
                     int tempFunction = -1;
-                    int tempIndex = (int)((j * MainVars.sceneX) + k);
-                    Vector2 tempEnd = new Vector2((float)k * MainVars.cellDrift, (float)(0 - j) * MainVars.cellDrift);
+                    int tempIndex = (j * MainVars.sceneX) + k;
+                    Vector2 tempEnd = new Vector2(k * MainVars.cellDrift, (0 - j) * MainVars.cellDrift);
 
                     if (MainVars.sceneBuffer[tempIndex].objectIndex >= 0)
                     {

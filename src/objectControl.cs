@@ -593,12 +593,12 @@ bool canKill (int objStatus){
 		}
 		if (checkType == 5 && checkIndex >= 0)
 		{
-			// The integer form of Random.Range excludes its upper bound, so num is already 0 to 2;
+			// The integer form of Random.Range excludes its upper bound, so donutIndex is already 0 to 2;
 			// the clamp only guards that range.
-			int num = UnityEngine.Random.Range(0,3);
-			if (num > 2)
-				num = 2;
-			MainVars.objectBuffer[MainVars.sceneBuffer[checkCell].objectIndex].changeObject(checkIndex,FileManager.objectLoad("Donut" + num.ToString("0")),0,(int)objectCellX,(int)(objectCellY + 1),parentTransform);
+			int donutIndex = UnityEngine.Random.Range(0,3);
+			if (donutIndex > 2)
+				donutIndex = 2;
+			MainVars.objectBuffer[MainVars.sceneBuffer[checkCell].objectIndex].changeObject(checkIndex,FileManager.objectLoad("Donut" + donutIndex.ToString("0")),0,(int)objectCellX,(int)(objectCellY + 1),parentTransform);
 			MainVars.objectBuffer[MainVars.sceneBuffer[checkCell].objectIndex].objectControl.objectShake();
 		}
 		if (checkIndex >= 0)
