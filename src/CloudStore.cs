@@ -59,10 +59,10 @@ public class CloudStore : MonoBehaviour
       chSum = chSum + Rewards.weekRewardCount.ToString("000");
       chSum = chSum + (dateSize.ToString("000") + dailyDate);
       chSum = chSum + (weekSize.ToString("000") + weekDate);
-      // "0100" is the level count read back by setCloudString, so it must match the 100 entries
-      // written by the loop below.
+      // "0100" is the level count read back by setCloudString, so it must match the lastLevel
+      // (100) entries written by the loop below.
       chSum = chSum + "0100";
-      for(int d=0; d < 100; d=d+1)
+      for(int d=0; d < MainVars.lastLevel; d=d+1)
          chSum = chSum + MainVars.levelBuffer[d].ToString("0");
       // The character count is lastPlayer + 1 because the loop below runs from 0 to lastPlayer
       // inclusive.

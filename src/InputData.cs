@@ -10,7 +10,6 @@ public class InputData
 
    public InputData()
    {
-      lastTouch = Vector3.zero;
       isMouse = false;
       lastTouch = Vector3.zero;
       btnPressed = false;

@@ -22,9 +22,6 @@ public class InventoryItem
    public InventoryItem(string stName, string pkgName, int pkgQty, float pkgMkt, int pkgDonuts, string tIcon)
    {
       tipText = string.Empty;
-      storeName = string.Empty;
-      packageName = string.Empty;
-      itemIcon = string.Empty;
       itemDescription = string.Empty;
 
       storeName = stName;

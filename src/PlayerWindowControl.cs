@@ -177,8 +177,7 @@ public class PlayerWindowControl : MonoBehaviour
 			for (var i = 0; i < keyList.Length; i++)
 			{
 				var sps = keyList[i].spriteState;
-				Sprite temp = null;
-				sps.highlightedSprite = temp;
+				sps.highlightedSprite = null;
 				keyList[i].spriteState = sps;
 			}
 		}

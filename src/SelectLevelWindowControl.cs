@@ -204,16 +204,14 @@ public class SelectLevelWindowControl : MonoBehaviour
 			for (var i = 0; i < keyList.Length; i++)
 			{
 				var sps = keyList[i].spriteState;
-				Sprite temp = null;
-				sps.highlightedSprite = temp;
+				sps.highlightedSprite = null;
 				keyList[i].spriteState = sps;
 			}
 			
 			for (var i = 0; i < buttonList.Count; i++)
 			{
 				var sps = buttonList[i].GetComponent<Button>().spriteState;
-				Sprite temp = null;
-				sps.highlightedSprite = temp;
+				sps.highlightedSprite = null;
 				buttonList[i].GetComponent<Button>().spriteState = sps;
 			}
 			

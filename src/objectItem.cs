@@ -30,7 +30,7 @@ public class objectItem
    public virtual void changeObject(int objIndex, string objName, int objParam, int objX, int objY, Transform objTransform)
    {
       killObject();
-      objectGame = (GameObject)GameObject.Instantiate(FileManager.objectLoad(objName),objTransform);
+      objectGame = GameObject.Instantiate(FileManager.objectLoad(objName),objTransform);
       objectGame.SetActive(true);
       this.objectControl = objectGame.GetComponent<objectControl>();
       // The fifth argument is false when loading by name and true when a GameObject asset is
@@ -41,7 +41,7 @@ public class objectItem
    public virtual void changeObject(int objIndex, GameObject objAsset, int objParam, int objX, int objY, Transform objTransform)
    {
       killObject();
-      objectGame = (GameObject)GameObject.Instantiate(objAsset,objTransform);
+      objectGame = GameObject.Instantiate(objAsset,objTransform);
       objectGame.SetActive(true);
       this.objectControl = objectGame.GetComponent<objectControl>();
       this.objectControl.objectStart(objIndex,objParam,objX,objY,true,objTransform);

@@ -16,8 +16,6 @@ public class sceneItem
 
    public sceneItem(int objType, int objSelected)
    {
-      // The value 1 is overwritten at once by objType.
-      objectType = 1;
       objectIndex = -1;
       objectType = objType;
       objectSelected = objSelected;

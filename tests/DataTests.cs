@@ -5,7 +5,7 @@ using Xunit;
 public class DataTests
 {
     [Fact]
-    public void D1_settings_and_progress_last_between_runs_in_encoded_prefs()
+    public void Settings_and_progress_last_between_runs_in_encoded_prefs()
     {
         string folder = Play.Folder();
         Play.Load(folder);

@@ -14,7 +14,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G1_level_load_charges_a_life_tours_the_tips_and_starts_the_clock()
+    public void Level_load_charges_a_life_tours_the_tips_and_starts_the_clock()
     {
         string output = Play.Run(Play.Folder(), "menu.setWindowLevel", "level 1", "wait 6", "show", "wait 22", "show");
         Assert.Contains("window wndTip: TAKE THE NUMBER OF STARS NECESSARY", output);
@@ -25,7 +25,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G1_an_unowned_gadget_on_the_board_is_offered_for_donuts()
+    public void An_unowned_gadget_on_the_board_is_offered_for_donuts()
     {
         string output = Level(2, () => { MainVars.playerDonuts = 30; ZPlayerPrefs.SetInt("gadget_power", 0); }, "show", "scene.gamePurchaseGadget false", "wait 6", "show");
         Assert.Contains("window wndGadget: GETS INVENCIBLE FOR 20 SECONDS", output);
@@ -34,14 +34,14 @@ public class GameTests
     }
 
     [Fact]
-    public void G2_moves_eat_jelly_and_stop_at_walls()
+    public void Moves_eat_jelly_and_stop_at_walls()
     {
         string output = Level(1, null, "right 1", "up 1", "show");
         Assert.Contains("# @..*...#", Play.LastShow(output));
     }
 
     [Fact]
-    public void G3_a_falling_ball_crushes_an_enemy_into_a_donut_and_kills_the_player_under_it()
+    public void A_falling_ball_crushes_an_enemy_into_a_donut_and_kills_the_player_under_it()
     {
         string output = Level(3, null, "show", "right 8", "down 1", "right 1", "down 1", "wait 3", "show");
         Assert.Contains("#.#o#.*.#S.#", output);
@@ -49,14 +49,14 @@ public class GameTests
     }
 
     [Fact]
-    public void G4_donuts_and_stars_add_to_the_level_counts()
+    public void Donuts_and_stars_add_to_the_level_counts()
     {
         string output = Level(1, null, "down 1", "right 2", "up 1", "right 2", "show");
         Assert.Contains("donuts 1  stars 1/3", Play.LastShow(output));
     }
 
     [Fact]
-    public void G5_G9_three_balls_become_stars_the_door_opens_and_the_next_level_loads()
+    public void Three_balls_become_stars_the_door_opens_and_the_next_level_loads()
     {
         string output = Level(1, null, "right 5", "down 2", "left 1", "wait 1", "show", "left 3", "show", "right 6", "wait 3", "show", "wait 6", "show");
         Assert.Contains("#.***@ .D#", output);
@@ -67,7 +67,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G6_an_enemy_chases_and_kills_the_player_but_not_while_he_is_powered()
+    public void An_enemy_chases_and_kills_the_player_but_not_while_he_is_powered()
     {
         // Without power the step down into the enemy's cell is refused, and the enemy catches him.
         string output = Level(4, null, "down 2", "wait 1.6", "show", "down 1", "show");
@@ -83,7 +83,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G7_gadgets_act_when_taken()
+    public void Gadgets_act_when_taken()
     {
         string output = Level(2, null, "right 4", "show", "right 4", "show");
         Assert.Contains("#.*..*   ..#", output);
@@ -97,14 +97,14 @@ public class GameTests
     }
 
     [Fact]
-    public void G8_spikes_and_running_out_of_time_kill()
+    public void Spikes_and_running_out_of_time_kill()
     {
         Assert.Contains("window wndGameOver", Play.LastShow(Level(2, null, "down 2", "right 1", "wait 2", "show")));
         Assert.Contains("window wndGameOver", Play.LastShow(Level(2, null, "wait 60", "show")));
     }
 
     [Fact]
-    public void G10_resume_costs_donuts_and_restart_costs_a_life()
+    public void Resume_costs_donuts_and_restart_costs_a_life()
     {
         string output = Level(2, () => MainVars.playerDonuts = 10, "down 2", "right 1", "wait 2", "show", "scene.gameResume", "wait 1", "show");
         Assert.Contains("window wndGameOver: 3x", output);
@@ -116,7 +116,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G11_M3_G15_pause_exit_with_save_and_continue_resumes_the_board_without_a_life()
+    public void Pause_exit_with_save_and_continue_resumes_the_board_without_a_life()
     {
         string output = Level(1, null, "right 1", "scene.gamePause", "show", "scene.gamePauseResume", "wait 1", "scene.gamePause",
             "scene.gameExit true", "wait 4", "show", "menu.menuGameResume", "wait 7", "show");
@@ -128,7 +128,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G15_a_resumed_game_shows_its_saved_whole_seconds()
+    public void A_resumed_game_shows_its_saved_whole_seconds()
     {
         string folder = Play.Seed(() => { MainVars.showTips = false; MainVars.gameLevel = 1; });
         Play.Run(folder, "menu.setWindowLevel", "level 1", "wait 7", "scene.gamePause", "scene.gameExit true", "wait 4");
@@ -141,7 +141,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G12_a_ball_dropped_on_Bonus0_or_taking_Bonus1_opens_the_slot_machine_and_play_resumes()
+    public void A_ball_dropped_on_Bonus0_or_taking_Bonus1_opens_the_slot_machine_and_play_resumes()
     {
         string output = Level(3, null, "right 7", "down 1", "right 2", "wait 1", "show", "wndSlot.slotStop", "wait 3", "show");
         Assert.Contains("window wndSlot", output);
@@ -150,7 +150,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G13_G14_star_and_donut_purchases_answer_unpaid_and_go_back()
+    public void Star_and_donut_purchases_answer_unpaid_and_go_back()
     {
         string output = Level(1, null, "scene.starRequestPurchase", "buy wndStars", "show");
         Assert.Contains("STORE: level_stars not paid", output);
@@ -163,7 +163,7 @@ public class GameTests
     }
 
     [Fact]
-    public void G16_with_no_lives_left_a_due_weekly_reward_pays_for_the_restart()
+    public void With_no_lives_left_a_due_weekly_reward_pays_for_the_restart()
     {
         string output = Level(2, () => { MainVars.playerLives = 1; Rewards.weekReward = DateTime.Now.AddHours(-30); Rewards.weekRewardCount = 1; Rewards.weekRewardCheck = 1; },
             "down 2", "right 1", "wait 2", "scene.gameReload", "show", "scene.gameGetWeekReward", "wait 6", "show");

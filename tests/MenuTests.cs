@@ -9,7 +9,7 @@ public class MenuTests
     static readonly string[] playedLevel = { "menu.setWindowLevel", "level 1", "wait 7", "scene.gamePause", "scene.gameExit true", "wait 4" };
 
     [Fact]
-    public void M1_start_up_labels_the_menu_and_enables_continue_only_for_a_valid_saved_game()
+    public void Start_up_labels_the_menu_and_enables_continue_only_for_a_valid_saved_game()
     {
         string output = Play.Run(Play.Folder(), "show");
         Assert.Contains("Login OK", output);
@@ -22,7 +22,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_level_select_opens_reached_levels_and_a_level_starts_the_game()
+    public void Level_select_opens_reached_levels_and_a_level_starts_the_game()
     {
         string folder = Play.Seed(() => { MainVars.gameLevel = 12; MainVars.playerLevel = 12; MainVars.levelBuffer[0] = 2; });
         string output = Play.Run(folder, "menu.setWindowLevel", "show", "wndLevel.setLeftKey", "wait 1", "show", "level 13", "level 3", "wait 3", "show");
@@ -33,7 +33,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_with_no_lives_a_level_opens_the_lives_window_with_its_countdown()
+    public void With_no_lives_a_level_opens_the_lives_window_with_its_countdown()
     {
         string folder = Play.Seed(() => MainVars.playerLives = 0);
         string output = Play.Run(folder, "menu.menuReturn", "wait 1", "menu.setWindowLevel", "level 1", "wait 3", "show");
@@ -43,7 +43,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_character_select_shows_locks_sends_purchases_to_the_store_and_saves_the_choice()
+    public void Character_select_shows_locks_sends_purchases_to_the_store_and_saves_the_choice()
     {
         string folder = Play.Folder();
         string output = Play.Run(folder, "menu.setWindowPlayer", "wait 1", "wndPlayer.setRightKey", "wndPlayer.setRightKey", "wndPlayer.setRightKey", "show",
@@ -58,7 +58,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M5_settings_change_volumes_tips_and_language_and_are_saved_when_closed()
+    public void Settings_change_volumes_tips_and_language_and_are_saved_when_closed()
     {
         string folder = Play.Folder();
         string output = Play.Run(folder, "menu.setWindowSettings", "wndSettings.addMusic", "wndSettings.decFX", "wndSettings.setTips", "wndSettings.setLanguage 1", "show", "menu.menuReturn", "wait 1");
@@ -72,7 +72,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M6_reset_sends_progress_to_the_cloud_then_starts_over_and_no_returns_to_settings()
+    public void Reset_sends_progress_to_the_cloud_then_starts_over_and_no_returns_to_settings()
     {
         string folder = Play.Seed(() => { MainVars.gameLevel = 5; MainVars.playerIndex = 2; });
         string output = Play.Run(folder, "menu.setWindowSettings", "menu.setWindowWarning 1", "show", "menu.setWindowSettings", "show",
@@ -86,7 +86,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_D2_the_next_start_reads_the_cloud_record_and_restore_applies_it()
+    public void The_next_start_reads_the_cloud_record_and_restore_applies_it()
     {
         string folder = Play.Folder();
         Assert.Contains("THERE ARE NO DATA TO RESTORE", Play.Run(folder, "menu.setWindowSettings", "menu.setWindowWarning 0", "show"));
@@ -104,7 +104,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M8_leaderboard_shows_the_three_star_count_reported_at_each_level_load()
+    public void Leaderboard_shows_the_three_star_count_reported_at_each_level_load()
     {
         string folder = Play.Seed(() => { MainVars.showTips = false; MainVars.levelBuffer[0] = 3; MainVars.levelBuffer[1] = 3; MainVars.levelBuffer[2] = 2; });
         string output = Play.Run(folder, playedLevel.Append("menu.setLeaderboard").ToArray());
@@ -112,7 +112,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M9_a_due_daily_reward_gives_lives_and_starts_a_longer_wait()
+    public void A_due_daily_reward_gives_lives_and_starts_a_longer_wait()
     {
         string folder = Play.Seed(() => { Rewards.dailyRewardTime = 2; Rewards.dailyReward = DateTime.Now.AddMinutes(-1); });
         string output = Play.Run(folder, "show", "menu.gameGetDailyReward", "wait 3");
@@ -124,7 +124,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M10_each_played_day_counts_the_streak_down_and_the_seventh_gives_the_weekly_reward()
+    public void Each_played_day_counts_the_streak_down_and_the_seventh_gives_the_weekly_reward()
     {
         string folder = Play.Seed(() => { MainVars.showTips = false; Rewards.weekReward = DateTime.Now.AddHours(-30); });
         string output = Play.Run(folder, playedLevel.Append("show").ToArray());
@@ -140,7 +140,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M11_with_no_lives_the_lives_packages_are_offered_and_the_store_answers_unpaid()
+    public void With_no_lives_the_lives_packages_are_offered_and_the_store_answers_unpaid()
     {
         string folder = Play.Seed(() => MainVars.playerLives = 0);
         string output = Play.Run(folder, "show", "buy wndLivePurchase 2");

@@ -52,7 +52,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void M1_G1_each_scene_keeps_the_screen_awake_from_its_start()
+    public void Each_scene_keeps_the_screen_awake_from_its_start()
     {
         Screen.sleepTimeout = 0;
         Host.Start(Play.Seed(() => { MainVars.showTips = false; MainVars.gameLevel = 1; }));
@@ -65,7 +65,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void G13_a_paid_star_purchase_opens_the_door()
+    public void A_paid_star_purchase_opens_the_door()
     {
         StartLevel(1);
         IAPButton.storeAnswersPaid = true;
@@ -81,14 +81,14 @@ public class PartsTests
     }
 
     [Fact]
-    public void L4_a_header_label_shows_one_text_on_every_copy()
+    public void A_header_label_shows_one_text_on_every_copy()
     {
         StartLevel(1);
         Assert.All(Find<HeaderData>().starsText.textList, text => Assert.Equal("0/3", text.text));
     }
 
     [Fact]
-    public void L3_the_character_window_plays_idle_animations()
+    public void The_character_window_plays_idle_animations()
     {
         Host.Start(Play.Folder());
         Host.Command("menu.setWindowPlayer");
@@ -99,7 +99,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void L2_the_store_window_shows_the_reward_counts()
+    public void The_store_window_shows_the_reward_counts()
     {
         var go = new GameObject("store");
         var store = go.AddComponent<WindowStore>();
@@ -118,7 +118,7 @@ public class PartsTests
     }
 
     [Fact]
-    public void L1_input_reports_mouse_presses_and_one_press_per_touch()
+    public void Input_reports_mouse_presses_and_one_press_per_touch()
     {
         var input = new InputData();
         MainVars.gameStopped = false;
